@@ -1,0 +1,105 @@
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
+using Microsoft.Xna.Framework.Storage;
+
+namespace JaltaVia
+{
+    static class Textures
+    {
+        public static Texture2D Black;
+        public static Texture2D White;
+        public static Texture2D Title;
+        public static Texture2D Congratulations;
+        public static Texture2D Foundation;
+        public static Texture2D StockArrows;
+        public static Texture2D StockArrowsRed;
+        public static Texture2D MenuArrowLeft;
+        public static Texture2D MenuArrowRight;
+        public static Texture2D Cursor;
+        public static Texture2D ButtonA;
+        public static Texture2D ButtonB;
+        public static Texture2D ButtonX;
+        public static Texture2D ButtonY;
+        public static Texture2D ButtonA_BN;
+        public static Texture2D HelpController;
+        public static Texture2D HelpRules;
+        public static Texture2D Bullet;
+        public static Texture2D SelectedBackground;
+        public static Texture2D SelectedCardBack;
+        public static SpriteFont MenuSpriteFont;
+        public static SpriteFont MenuBoldSpriteFont;
+        public static SpriteFont MenuSmallSpriteFont;
+        public static SpriteFont MenuSmallBoldSpriteFont;
+        public static SpriteFont ScoreboardSpriteFont;
+        public static SBackground[,] Backgrounds;
+        public static SCardBack[,] CardBacks;
+        public static void LoadContent(ContentManager contentManager)
+        {
+            Black = contentManager.Load<Texture2D>("Black");
+            White = contentManager.Load<Texture2D>("White");
+            Title = contentManager.Load<Texture2D>("Title");
+            Congratulations = contentManager.Load<Texture2D>("Congratulations");
+            Foundation = contentManager.Load<Texture2D>("Foundation");
+            StockArrows = contentManager.Load<Texture2D>("StockArrows");
+            StockArrowsRed = contentManager.Load<Texture2D>("StockArrowsRed");
+            Cursor = contentManager.Load<Texture2D>("Arrow");
+            MenuSpriteFont = contentManager.Load<SpriteFont>("MenuSpriteFont");
+            MenuBoldSpriteFont = contentManager.Load<SpriteFont>("MenuBoldSpriteFont");
+            MenuSmallSpriteFont = contentManager.Load<SpriteFont>("MenuSmallSpriteFont");
+            MenuSmallBoldSpriteFont = contentManager.Load<SpriteFont>("MenuSmallBoldSpriteFont");
+            ScoreboardSpriteFont = contentManager.Load<SpriteFont>("ScoreboardSpriteFont");
+            HelpController = contentManager.Load<Texture2D>("HelpController");
+            HelpRules = contentManager.Load<Texture2D>("HelpRules");
+            Bullet = contentManager.Load<Texture2D>("Bullet");
+            ButtonA = contentManager.Load<Texture2D>("Controller_A");
+            ButtonB = contentManager.Load<Texture2D>("Controller_B");
+            ButtonX = contentManager.Load<Texture2D>("Controller_X");
+            ButtonY = contentManager.Load<Texture2D>("Controller_Y");
+            ButtonA_BN = contentManager.Load<Texture2D>("Controller_A_BN");
+            MenuArrowLeft = contentManager.Load<Texture2D>("ArrowLeft");
+            MenuArrowRight = contentManager.Load<Texture2D>("ArrowRight");
+            SelectedBackground = contentManager.Load<Texture2D>("SelectedBackground");
+            SelectedCardBack = contentManager.Load<Texture2D>("SelectedCardBack");
+            Gameplay.OriginalCards = new List<CGameCard>[4];
+            for (int CSIndex = 0; CSIndex < 4; CSIndex++)
+            {
+                Gameplay.OriginalCards[CSIndex] = new List<CGameCard>();
+                for (int CNumber = 1; CNumber <= 13; CNumber++)
+                {
+                    Texture2D CTexture = contentManager.Load<Texture2D>(((ECardSuit)CSIndex).ToString() + CNumber.ToString());
+                    CGameCard Card = new CGameCard(CNumber, (ECardSuit)CSIndex, CTexture);
+                    Gameplay.OriginalCards[CSIndex].Add(Card);
+                }
+            }
+            Backgrounds = new SBackground[5, 4];
+            int CBackgroundNumber = 1;
+            for (int CRowIndex = 0; CRowIndex <= Backgrounds.GetUpperBound(1); CRowIndex++)
+            {
+                for (int CColumnIndex = 0; CColumnIndex <= Backgrounds.GetUpperBound(0); CColumnIndex++)
+                {
+                    Backgrounds[CColumnIndex, CRowIndex].FileName = "Background" + CBackgroundNumber;
+                    Backgrounds[CColumnIndex, CRowIndex].Texture = contentManager.Load<Texture2D>(Backgrounds[CColumnIndex, CRowIndex].FileName);
+                    Backgrounds[CColumnIndex, CRowIndex].ThumbnailTexture = null;
+                    CBackgroundNumber++;
+                }
+            }
+            CardBacks = new SCardBack[7, 3];
+            CBackgroundNumber = 1;
+            for (int CRowIndex = 0; CRowIndex <= CardBacks.GetUpperBound(1); CRowIndex++)
+            {
+                for (int CColumnIndex = 0; CColumnIndex <= CardBacks.GetUpperBound(0); CColumnIndex++)
+                {
+                    CardBacks[CColumnIndex, CRowIndex].FileName = "Back" + CBackgroundNumber;
+                    CardBacks[CColumnIndex, CRowIndex].Texture = contentManager.Load<Texture2D>(CardBacks[CColumnIndex, CRowIndex].FileName);
+                    CBackgroundNumber++;
+                }
+            }
+        }
+    }
+}

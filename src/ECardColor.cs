@@ -1,0 +1,8 @@
+namespace JaltaVia
+{
+    public enum ECardColor
+    {
+        Black,
+        Red
+    }
+}

@@ -1,0 +1,9 @@
+namespace JaltaVia
+{
+    public enum ECardLocation
+    {
+        Pile,
+        Stock,
+        Foundation
+    }
+}

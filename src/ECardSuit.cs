@@ -1,0 +1,7 @@
+namespace JaltaVia
+{
+    public enum ECardSuit
+    {
+        C, D, H, S
+    }
+}

@@ -1,0 +1,9 @@
+namespace JaltaVia
+{
+    public enum EDifficulty
+    {
+        OneSuit,
+        TwoSuits,
+        FourSuits
+    }
+}

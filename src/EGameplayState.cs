@@ -1,0 +1,9 @@
+namespace JaltaVia
+{
+    public enum EGameplayState
+    {
+        NoGame,
+        PopulatingPiles,
+        Playing
+    }
+}
