@@ -45,10 +45,7 @@ namespace JaltaVia
 
             Texts.LoadEnglish(); // Currently English is the fallback language so it has to load always
 
-            if (GraphicsDevice.DisplayMode.RefreshRate == 0)
-                FramesPerSecond = 60;
-            else
-                FramesPerSecond = GraphicsDevice.DisplayMode.RefreshRate;
+            FramesPerSecond = 60; // MonoGame's DisplayMode has no RefreshRate
 
             Globals.Menu = new CGameMenu();
             Globals.Menu.LoadMainMenu();
@@ -102,7 +99,7 @@ namespace JaltaVia
                         Globals.LoadHighScores();
                         MediaPlayer.IsRepeating = false;
                         MediaPlayer.Play(Songs.Playlist[Songs.CurrentSongIndex]);
-                        MediaPlayer.MediaStateChanged += new EventHandler(MediaStateChangedEventHandler);
+                        MediaPlayer.MediaStateChanged += new EventHandler<EventArgs>(MediaStateChangedEventHandler);
                         IsFirstUpdate = false;
                     }
 

@@ -12,6 +12,7 @@ namespace JaltaVia
 {
     public partial class SCardPile
     {
+        public List<CGameCard> Cards;
         #region Constructors
         public SCardPile()
         {

@@ -264,7 +264,7 @@ namespace JaltaVia
 
 		static void DrawCursor(SpriteBatch mySpriteBatch)
 		{
-			if (Globals.Menu.CurrentMenu != EMenu.None || GameplayState != EGameplayState.Playing)
+			if (Globals.Menu.CurrentMenu != ECurrentMenu.None || GameplayState != EGameplayState.Playing)
 				return;
 
 			int cardX = -1000;
@@ -882,7 +882,7 @@ namespace JaltaVia
 
 		public static void CheckGameCompleted()
 		{
-			if (ListOfMovingCards.Count == 0 && Foundations.Count >= 8 && Globals.Menu.CurrentMenu == EMenu.None)
+			if (ListOfMovingCards.Count == 0 && Foundations.Count >= 8 && Globals.Menu.CurrentMenu == ECurrentMenu.None)
 			{
 				Globals.Menu.LoadCongratulationsMenu();
 				return;
@@ -981,7 +981,7 @@ namespace JaltaVia
 			if (ShowAcesFrames > 0)
 				ShowAcesFrames--;
 
-			if (Globals.Menu.CurrentMenu != EMenu.None) return;
+			if (Globals.Menu.CurrentMenu != ECurrentMenu.None) return;
 
 			if ((Input.PressedState.MenuStart && !Input.PreviousPressedState.MenuStart) || Input.LastUsedPlayerIndexIsConnected == false)
 			{
