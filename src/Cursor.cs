@@ -26,6 +26,7 @@ namespace JaltaVia
 
         public static void ResetAnimation()
         {
+            AnimationAngle = 0;
         }
 
         public static void UpdateAnimation()

@@ -935,6 +935,9 @@ namespace JaltaVia
 				RestoreUndo();
 			}
 
+			if (Input.PressedState.ShowAces)
+				ShowAcesFrames = Constants.ShowAcesMinFrames;
+
 			if ((Input.PressedState.Left && !Input.PreviousPressedState.Left) ||
 				(Input.PressedState.Left && Input.PreviousPressedState.Left && WaitToRepeatCounter == 0))
 			{
