@@ -149,6 +149,44 @@ namespace JaltaVia.Tests
             Cursor.GoToPile(cursorPile);
         }
 
+        // Shows the main menu with no game.
+        protected static void MainMenu()
+        {
+            Gameplay.GameplayState = EGameplayState.NoGame;
+            Globals.Menu.LoadMainMenu();
+        }
+
+        // What an action writes to the console (the gamer services' message boxes).
+        protected static string ConsoleOf(Action action)
+        {
+            var writer = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(writer);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return writer.ToString();
+        }
+
+        // Frames of rumble left, set by the game's call to vibrate the controller.
+        protected static int VibrationFrames
+        {
+            get { return (int)VibrationField.GetValue(null); }
+            set { VibrationField.SetValue(null, value); }
+        }
+
+        static readonly FieldInfo VibrationField = typeof(Vibration).GetField("FramesRemaining", BindingFlags.NonPublic | BindingFlags.Static);
+
+        protected static string SaveFile(string name)
+        {
+            return Path.Combine(MyStorageDevice.Device.OpenContainer(Texts.GameName).Path, name);
+        }
+
         protected static string Pile(int index)
         {
             return string.Join(" ", Gameplay.Piles[index].Select(card => (card.IsDownturned ? "-" : "") + card.Suit + card.Number));
