@@ -97,6 +97,14 @@ namespace JaltaVia.Tests
             }
         }
 
+        // Selects the run on the cursor's pile and plays it on the next pile.
+        protected static void PlayOnNextPile()
+        {
+            Tap(A);
+            Tap(Right);
+            Tap(A);
+        }
+
         // Runs frames until no card moves.
         protected static void Settle()
         {

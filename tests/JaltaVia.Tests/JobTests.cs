@@ -117,9 +117,7 @@ namespace JaltaVia.Tests
         public void MoveOntoCardOneHigherCostsOnePointAndTurnsUpCardLeft()
         {
             Play(0, "-D2 S5", "H6");
-            Tap(A);
-            Tap(Right);
-            Tap(A);
+            PlayOnNextPile();
             Settle();
             Assert.Equal("H6 S5", Pile(1));
             Assert.Equal("D2", Pile(0));
@@ -130,9 +128,7 @@ namespace JaltaVia.Tests
         public void MoveOfSeveralCardsToEmptyPileAsksHowMany()
         {
             Play(0, "S7 S6 S5");
-            Tap(A);
-            Tap(Right);
-            Tap(A);
+            PlayOnNextPile();
             Assert.Equal(ECurrentMenu.SelectCards, Globals.Menu.CurrentMenu);
             Tap(Right);
             Tap(A);
@@ -159,9 +155,7 @@ namespace JaltaVia.Tests
         public void FullSuitRunGoesToFoundationForHundredPoints()
         {
             Play(0, "S1", "-H3 " + FullSpadeRun);
-            Tap(A);
-            Tap(Right);
-            Tap(A);
+            PlayOnNextPile();
             Settle();
             Frame(None);
             Settle();
@@ -175,9 +169,7 @@ namespace JaltaVia.Tests
         public void UndoRestoresPositionBeforeLastMoveOnce()
         {
             Play(0, "S5", "S6");
-            Tap(A);
-            Tap(Right);
-            Tap(A);
+            PlayOnNextPile();
             Settle();
             Assert.Equal("S6 S5", Pile(1));
             Tap(Back);
@@ -376,9 +368,7 @@ namespace JaltaVia.Tests
         {
             Play(0, "S5", "S6");
             Gameplay.TrialMovements = Constants.TrialMovementsLimit;
-            Tap(A);
-            Tap(Right);
-            Tap(A);
+            PlayOnNextPile();
             Assert.Equal(ECurrentMenu.DemoAdForMovementLimit, Globals.Menu.CurrentMenu);
             Assert.Contains(Texts.CantBuyMessageBox_Text, ConsoleOf(() => Tap(A)));
             Assert.Equal(ECurrentMenu.DemoAdForMovementLimit, Globals.Menu.CurrentMenu);

@@ -40,9 +40,7 @@ namespace JaltaVia.Tests
         public void OnlyPartOfRunThatFitsDestinationMoves()
         {
             Play(0, "S7 S6 S5", "H6");
-            Tap(A);
-            Tap(Right);
-            Tap(A);
+            PlayOnNextPile();
             Settle();
             Assert.Equal("S7 S6", Pile(0));
             Assert.Equal("H6 S5", Pile(1));
@@ -52,9 +50,7 @@ namespace JaltaVia.Tests
         public void OneCardMovesToEmptyPileAtOnce()
         {
             Play(0, "S5");
-            Tap(A);
-            Tap(Right);
-            Tap(A);
+            PlayOnNextPile();
             Assert.Equal(ECurrentMenu.None, Globals.Menu.CurrentMenu);
             Settle();
             Assert.Equal("S5", Pile(1));
@@ -64,9 +60,7 @@ namespace JaltaVia.Tests
         public void CancelInSelectCardsPanelMovesNothing()
         {
             Play(0, "S7 S6 S5");
-            Tap(A);
-            Tap(Right);
-            Tap(A);
+            PlayOnNextPile();
             Tap(B);
             Settle();
             Assert.Equal(ECurrentMenu.None, Globals.Menu.CurrentMenu);
@@ -89,9 +83,7 @@ namespace JaltaVia.Tests
         {
             Play(0, "S5", "S6");
             Gameplay.Score = 0;
-            Tap(A);
-            Tap(Right);
-            Tap(A);
+            PlayOnNextPile();
             Settle();
             Assert.Equal(0, Gameplay.Score);
         }
@@ -125,9 +117,7 @@ namespace JaltaVia.Tests
         public void UndoWaitsWhileCardsMove()
         {
             Play(0, "S5", "S6");
-            Tap(A);
-            Tap(Right);
-            Tap(A);
+            PlayOnNextPile();
             Tap(Back);
             Settle();
             Assert.Equal("S6 S5", Pile(1));
