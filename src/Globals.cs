@@ -90,7 +90,7 @@ namespace JaltaVia
                     FileName = Path.Combine(storageContainer.Path, FileName);
 
                     // Create a file.
-                    FileStream stream = File.Create(FileName);
+                    using FileStream stream = File.Create(FileName);
 
                     XmlSerializer serializer = new XmlSerializer(ObjectToSerialize.GetType());
                     serializer.Serialize(stream, ObjectToSerialize);
@@ -113,7 +113,7 @@ namespace JaltaVia
                  MyStorageDevice.Device.OpenContainer(Texts.GameName))
             {
                 FileName = Path.Combine(storageContainer.Path, FileName);
-                FileStream stream = File.OpenRead(FileName);
+                using FileStream stream = File.OpenRead(FileName);
 
                 XmlSerializer serializer = new XmlSerializer(typeof(t));
                 ObjectToDeserialize = (t)serializer.Deserialize(stream);

@@ -11,6 +11,8 @@ namespace JaltaVia
         {
             if (Globals.Options.VibrationEnabled)
             {
+                if (FramesRemaining >= 0)
+                    GamePad.SetVibration(UsedPlayerIndex, 0, 0);
                 FramesRemaining = FramesLength;
                 UsedPlayerIndex = Input.LastUsedPlayerIndex;
                 GamePad.SetVibration(UsedPlayerIndex, LowFrequencyMotor, HighFrequencyMotor);

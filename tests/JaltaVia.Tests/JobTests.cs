@@ -145,10 +145,17 @@ namespace JaltaVia.Tests
             Tap(Left);
             Assert.Equal(ECardLocation.Stock, Cursor.Location);
             Tap(A);
-            Settle();
+            // Runs frames until the ten cards have landed.
+            for (int i = 0; i < 100 && Gameplay.Piles.Any(pile => pile.Count < 2); i++)
+                Frame(None);
             Assert.All(Gameplay.Piles, pile => Assert.Equal(2, pile.Count));
             Assert.Equal(4, Gameplay.Stocks.Count);
             Assert.Equal(500, Gameplay.Score);
+            // Once all ten cards have landed, the next deal is not held back.
+            Tap(A);
+            Settle();
+            Assert.All(Gameplay.Piles, pile => Assert.Equal(3, pile.Count));
+            Assert.Equal(3, Gameplay.Stocks.Count);
         }
 
         [Fact]

@@ -247,6 +247,11 @@ namespace JaltaVia.Tests
                 Assert.Equal(Constants.TotalVolumeBars, Globals.Options.SoundVolumeBars);
                 Assert.Equal(3, Globals.HighScores.Count);
                 Assert.All(Globals.HighScores, list => Assert.Empty(list));
+                // The unreadable file is closed, so the options can be saved over it.
+                Globals.Options.SoundVolumeBars = 7;
+                Globals.SaveOptions();
+                Globals.LoadOptions();
+                Assert.Equal(7, Globals.Options.SoundVolumeBars);
             }
             finally
             {

@@ -972,7 +972,6 @@ namespace JaltaVia
 			foreach (var finishedMovement in finishedMovements)
 			{
 				ListOfMovingCards.Remove(finishedMovement);
-				break;
 			}
 		}
 
