@@ -34,8 +34,8 @@ namespace JaltaVia
                 bool foundOrigin = false;
                 if (Gameplay.Stocks.Count > 0 && Gameplay.Stocks.Last().Contains(cardsToMove.First()))
                 {
-                    OriginVector.X = 95;
-                    OriginVector.Y = 60 + 38 * (Gameplay.Stocks.Count - 1);
+                    OriginVector.X = Constants.StockX;
+                    OriginVector.Y = Constants.StockY + Constants.StockAndFoundationCardSeparation * (Gameplay.Stocks.Count - 1);
                     OriginLocation = ECardLocation.Stock;
                     foundOrigin = true;
                 }
@@ -64,7 +64,7 @@ namespace JaltaVia
                 switch (destinationLocation)
                 {
                     case ECardLocation.Foundation:
-                        DestinationVector.X = 95;
+                        DestinationVector.X = Constants.FoundationsX;
                         DestinationVector.Y = Gameplay.GetFoundationY(DestinationIndex);
                         break;
                     case ECardLocation.Pile:
@@ -80,10 +80,10 @@ namespace JaltaVia
             else
             {
                 OriginLocation = ECardLocation.Stock;
-                OriginVector.X = 95;
-                OriginVector.Y = 60 + 38 * (Gameplay.Stocks.Count - 1);
+                OriginVector.X = Constants.StockX;
+                OriginVector.Y = Constants.StockY + Constants.StockAndFoundationCardSeparation * (Gameplay.Stocks.Count - 1);
                 DestinationVector.X = Gameplay.GetPileX(DestinationIndex);
-                DestinationVector.Y = Gameplay.PilesY + 6 * destinationCardIndexInInitialization.Value;
+                DestinationVector.Y = Gameplay.PilesY + Constants.CardSeparationDownturned * destinationCardIndexInInitialization.Value;
             }
 
             CurrentVector = OriginVector;

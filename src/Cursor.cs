@@ -31,7 +31,7 @@ namespace JaltaVia
 
         public static void UpdateAnimation()
         {
-            AnimationAngle += Math.PI / 20;
+            AnimationAngle += Constants.AnimationAngleVelocity;
             if (AnimationAngle > (2 * Math.PI))
                 AnimationAngle -= 2 * Math.PI;
         }
@@ -45,7 +45,7 @@ namespace JaltaVia
 
         public static bool IsEmptyPile(int pileIndex)
         {
-            if (pileIndex < 0 || pileIndex > 9)
+            if (pileIndex < 0 || pileIndex > Constants.LastPileIndex)
                 return true;
             return Gameplay.Piles[pileIndex].Count == 0;
         }
@@ -69,7 +69,7 @@ namespace JaltaVia
             switch (Location)
             {
                 case ECardLocation.Stock:
-                    GoToPile(9);
+                    GoToPile(Constants.LastPileIndex);
                     break;
                 case ECardLocation.Pile:
                     if (LocationIndex == 0)
@@ -77,7 +77,7 @@ namespace JaltaVia
                         if (Gameplay.Stocks.Count > 0)
                             GoToStock();
                         else
-                            GoToPile(9);
+                            GoToPile(Constants.LastPileIndex);
                     }
                     else
                         GoToPile(LocationIndex - 1);
@@ -94,7 +94,7 @@ namespace JaltaVia
                     GoToPile(0);
                     break;
                 case ECardLocation.Pile:
-                    if (LocationIndex == 9)
+                    if (LocationIndex == Constants.LastPileIndex)
                     {
                         if (Gameplay.Stocks.Count > 0)
                             GoToStock();

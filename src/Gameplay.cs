@@ -84,15 +84,15 @@ namespace JaltaVia
 			CreateCardPilesAndCardFoundations();
 
 			if (difficulty == EDifficulty.FourSuits)
-				CardSeparation = 36;
+				CardSeparation = Constants.HardModeCardSeparation;
 			else
-				CardSeparation = 22;
+				CardSeparation = Constants.EasyAndMediumModeCardSeparation;
 
 			TrialMovements = 0;
 			TimeFrames = 0;
 			ShowAcesFrames = 0;
 			Score = StartingScore;
-			PilesY = 60;
+			PilesY = Constants.PilesStartingY;
 			SelectedCards = new List<CGameCard>();
 			ListOfMovingCards = new List<CMovingCards>();
 			InitializeUndo();
@@ -218,12 +218,12 @@ namespace JaltaVia
 
 		public static int GetPileX(int pileIndex)
 		{
-			return 226 + pileIndex * 97;
+			return Constants.PilesX + pileIndex * (Constants.CardWidth + Constants.HorizontalPileSeparation);
 		}
 
 		public static int GetFoundationY(int foundationIndex)
 		{
-			return 544 - 38 * foundationIndex;
+			return 544 - Constants.StockAndFoundationCardSeparation * foundationIndex;
 		}
 
 		public static int GetCardInPileY(int pileIndex, int cardIndex)
@@ -237,7 +237,7 @@ namespace JaltaVia
 				if (i > 0)
 				{
 					if (pile[i - 1].IsDownturned)
-						result += 6;
+						result += Constants.CardSeparationDownturned;
 					else
 						result += CardSeparation;
 				}
@@ -273,8 +273,8 @@ namespace JaltaVia
 			switch (Cursor.Location)
 			{
 				case ECardLocation.Stock:
-					cardX = 95;
-					cardY = 60 + 38 * (Stocks.Count - 1);
+					cardX = Constants.StockX;
+					cardY = Constants.StockY + Constants.StockAndFoundationCardSeparation * (Stocks.Count - 1);
 					break;
 				case ECardLocation.Pile:
 					cardX = GetPileX(Cursor.LocationIndex);
@@ -288,10 +288,10 @@ namespace JaltaVia
 
 		public static void DrawCustomCursor(SpriteBatch mySpriteBatch, int cardX, int cardY, Color color)
 		{
-			int cursorX = cardX + (86 - Textures.Cursor.Width) / 2;
+			int cursorX = cardX + (Constants.CardWidth - Textures.Cursor.Width) / 2;
 			float cursorY = cardY + 58;
 			if (Globals.Options.CursorAnimationEnabled)
-				cursorY += (float)(Math.Sin(Cursor.AnimationAngle) * 5);
+				cursorY += (float)(Math.Sin(Cursor.AnimationAngle) * Constants.CursorAnimationRadius);
 			mySpriteBatch.Draw(Textures.Cursor, new Vector2(cursorX, cursorY), color);
 		}
 
@@ -318,7 +318,7 @@ namespace JaltaVia
 		public static void DrawCardWithCustomColor(SpriteBatch mySpriteBatch, CGameCard card, int x, int y, Color color)
 		{
 			Texture2D texture = card.IsDownturned ? Globals.Options.CardBackTexture : card.Image;
-			mySpriteBatch.Draw(texture, new Rectangle(x, y, 86, 116), color);
+			mySpriteBatch.Draw(texture, new Rectangle(x, y, Constants.CardWidth, Constants.CardHeight), color);
 		}
 
 		public static void DrawStringMonospaced(SpriteBatch mySpriteBatch, SpriteFont font, string text, Vector2 position, int characterWidth, Color color)
@@ -353,7 +353,7 @@ namespace JaltaVia
 			var timeTextWidth = (int)Textures.ScoreboardSpriteFont.MeasureString(Texts.Scoreboard_Time + "   ").X;
 			var textHeight = (int)Textures.ScoreboardSpriteFont.MeasureString(Texts.Scoreboard_Score + Texts.Scoreboard_Time + "0").Y;
 			var timeString = GetTimeStringFromFrames(TimeFrames);
-			var scoreTextPosition = new Vector2(375, 660 - textHeight + 10);
+			var scoreTextPosition = new Vector2(Constants.ScoreboardX, 660 - textHeight + 10);
 			var timeTextPosition = new Vector2(905 - scoreCharSize * timeString.Length - timeTextWidth, 660 - textHeight + 10);
 			var shadowOffset = new Vector2(3, 3);
 
@@ -379,14 +379,14 @@ namespace JaltaVia
 			{
 				if (Foundations[i].Count > 0)
 				{
-					DrawCard(mySpriteBatch, Foundations[i].Last(), 95, GetFoundationY(i));
+					DrawCard(mySpriteBatch, Foundations[i].Last(), Constants.FoundationsX, GetFoundationY(i));
 				}
 			}
 
 			// Stocks
 			for (int i = 0; i < Stocks.Count; i++)
 			{
-				var rect = new Rectangle(95, 60 + i * 38, 86, 116);
+				var rect = new Rectangle(Constants.StockX, Constants.StockY + i * Constants.StockAndFoundationCardSeparation, Constants.CardWidth, Constants.CardHeight);
 				mySpriteBatch.Draw(Globals.Options.CardBackTexture, rect, Color.White);
 			}
 
@@ -399,14 +399,14 @@ namespace JaltaVia
 				x = GetPileX(i);
 
 				if (pile.Count == 0)
-					mySpriteBatch.Draw(Textures.Foundation, new Rectangle(x, y, 86, 116), Color.White);
+					mySpriteBatch.Draw(Textures.Foundation, new Rectangle(x, y, Constants.CardWidth, Constants.CardHeight), Color.White);
 
 				for (int j = 0; j <= pile.Count - 1; j++)
 				{
 					if (j > 0)
 					{
 						if (pile[j - 1].IsDownturned)
-							y += 6;
+							y += Constants.CardSeparationDownturned;
 						else
 							y += CardSeparation;
 					}
@@ -424,7 +424,7 @@ namespace JaltaVia
 						if (j > 0)
 						{
 							if (pile[j - 1].IsDownturned)
-								y += 6;
+								y += Constants.CardSeparationDownturned;
 							else
 								y += CardSeparation;
 						}
@@ -455,13 +455,13 @@ namespace JaltaVia
 			var res = 0;
 
 			if (location != ECardLocation.Pile)
-				res = 60;
+				res = Constants.StockY;
 			else if (Piles[pileIndex].Count > 0)
 				res = GetCardInPileY(pileIndex, Piles[pileIndex].Count - 1);
 			else
 				res = PilesY;
 
-			res += 116;
+			res += Constants.CardHeight;
 			return res;
 		}
 
@@ -481,7 +481,7 @@ namespace JaltaVia
 			}
 			else
 			{
-				if (PilesY < 60)
+				if (PilesY < Constants.PilesStartingY)
 				{
 					PilesY += 2;
 
@@ -832,7 +832,7 @@ namespace JaltaVia
 
 		static void CheckAndMoveFullSequences()
 		{
-			for (int i = 0; i <= 9; i++)
+			for (int i = 0; i <= Constants.LastPileIndex; i++)
 			{
 				var pile = Piles[i];
 
@@ -870,7 +870,7 @@ namespace JaltaVia
 
 		public static void CheckAndUncoverCards()
 		{
-			for (int i = 0; i <= 9; i++)
+			for (int i = 0; i <= Constants.LastPileIndex; i++)
 			{
 				if (Piles[i].Count > 0 && Piles[i].Last().IsDownturned)
 				{
@@ -882,7 +882,7 @@ namespace JaltaVia
 
 		public static void CheckGameCompleted()
 		{
-			if (ListOfMovingCards.Count == 0 && Foundations.Count >= 8 && Globals.Menu.CurrentMenu == ECurrentMenu.None)
+			if (ListOfMovingCards.Count == 0 && Foundations.Count >= Constants.NumberOfFoundations && Globals.Menu.CurrentMenu == ECurrentMenu.None)
 			{
 				Globals.Menu.LoadCongratulationsMenu();
 				return;
@@ -941,14 +941,14 @@ namespace JaltaVia
 			if ((Input.PressedState.Left && !Input.PreviousPressedState.Left) ||
 				(Input.PressedState.Left && Input.PreviousPressedState.Left && WaitToRepeatCounter == 0))
 			{
-				WaitToRepeatCounter = Input.PreviousPressedState.Left ? 10 : 25;
+				WaitToRepeatCounter = Input.PreviousPressedState.Left ? Constants.GameWaitToRepeatKeyShortPause : Constants.GameWaitToRepeatKeyLongPause;
 				Cursor.MoveLeft();
 			}
 
 			if ((Input.PressedState.Right && !Input.PreviousPressedState.Right) ||
 				(Input.PressedState.Right && Input.PreviousPressedState.Right && WaitToRepeatCounter == 0))
 			{
-				WaitToRepeatCounter = Input.PreviousPressedState.Right ? 10 : 25;
+				WaitToRepeatCounter = Input.PreviousPressedState.Right ? Constants.GameWaitToRepeatKeyShortPause : Constants.GameWaitToRepeatKeyLongPause;
 				Cursor.MoveRight();
 			}
 

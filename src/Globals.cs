@@ -30,8 +30,8 @@ namespace JaltaVia
         {
             return new Vector2()
             {
-                X = BlockX * 40,
-                Y = BlockY * 40
+                X = BlockX * Constants.BlockSize,
+                Y = BlockY * Constants.BlockSize
             };
         }
 
@@ -39,8 +39,8 @@ namespace JaltaVia
         {
             return new Vector2()
             {
-                X = BlockX * 40f,
-                Y = BlockY * 40f
+                X = BlockX * Constants.BlockSize,
+                Y = BlockY * Constants.BlockSize
             };
         }
 
@@ -48,31 +48,31 @@ namespace JaltaVia
         {
             return new Rectangle()
             {
-                X = BlockX * 40,
-                Y = BlockY * 40,
-                Width = 40,
-                Height = 40
+                X = BlockX * Constants.BlockSize,
+                Y = BlockY * Constants.BlockSize,
+                Width = Constants.BlockSize,
+                Height = Constants.BlockSize
             };
         }
 
         public static int Block2PixelX(int BlockX)
         {
-            return BlockX * 40;
+            return BlockX * Constants.BlockSize;
         }
 
         public static int Block2PixelY(int BlockY)
         {
-            return BlockY * 40;
+            return BlockY * Constants.BlockSize;
         }
 
         public static int Pixel2BlockX(int PixelX)
         {
-            return PixelX / 40;
+            return PixelX / Constants.BlockSize;
         }
 
         public static int Pixel2BlockY(int PixelY)
         {
-            return PixelY / 40;
+            return PixelY / Constants.BlockSize;
         }
 
         public static void SerializeToFile(string FileName, object ObjectToSerialize)
