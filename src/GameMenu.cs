@@ -61,7 +61,7 @@ namespace JaltaVia
         public void UpdateAnimation()
         {
             //animacion de la barra seleccionada
-            AnimationAngle += (Math.PI / 20.0);
+            AnimationAngle += Constants.AnimationAngleVelocity;
             if (AnimationAngle > (Math.PI * 2.0))
             {
                 AnimationAngle -= (Math.PI * 2.0);
@@ -265,9 +265,9 @@ namespace JaltaVia
                                         if (!Input.PreviousPressedState.MenuLeft || (Input.PreviousPressedState.MenuLeft && MenuWaitToRepeatKeyCounter == 0))
                                         {
                                             if (!Input.PreviousPressedState.MenuLeft)
-                                                MenuWaitToRepeatKeyCounter = 25;
+                                                MenuWaitToRepeatKeyCounter = Constants.MenuWaitToRepeatKeyLongPause;
                                             else
-                                                MenuWaitToRepeatKeyCounter = 5;
+                                                MenuWaitToRepeatKeyCounter = Constants.MenuWaitToRepeatKeyShortPause;
                                             if (SelectedIndex == 2 && Globals.Options.SoundVolumeBars > 0)
                                             {
                                                 Globals.Options.SoundVolumeBars--;
@@ -289,15 +289,15 @@ namespace JaltaVia
                                         if (!Input.PreviousPressedState.MenuRight || (Input.PreviousPressedState.MenuRight && MenuWaitToRepeatKeyCounter == 0))
                                         {
                                             if (!Input.PreviousPressedState.MenuRight)
-                                                MenuWaitToRepeatKeyCounter = 25;
+                                                MenuWaitToRepeatKeyCounter = Constants.MenuWaitToRepeatKeyLongPause;
                                             else
-                                                MenuWaitToRepeatKeyCounter = 5;
-                                            if (SelectedIndex == 2 && Globals.Options.SoundVolumeBars < 30)
+                                                MenuWaitToRepeatKeyCounter = Constants.MenuWaitToRepeatKeyShortPause;
+                                            if (SelectedIndex == 2 && Globals.Options.SoundVolumeBars < Constants.TotalVolumeBars)
                                             {
                                                 Globals.Options.SoundVolumeBars++;
                                                 Sounds.MenuMove.Play();
                                             }
-                                            if (SelectedIndex == 3 && Globals.Options.MusicVolumeBars < 30)
+                                            if (SelectedIndex == 3 && Globals.Options.MusicVolumeBars < Constants.TotalVolumeBars)
                                             {
                                                 Globals.Options.MusicVolumeBars++;
                                                 Sounds.MenuMove.Play();
@@ -349,9 +349,9 @@ namespace JaltaVia
                         if ((Input.PressedState.Left && !Input.PreviousPressedState.Left) || (Input.PressedState.Left && Input.PreviousPressedState.Left && Gameplay.WaitToRepeatCounter == 0))
                         {
                             if (!Input.PreviousPressedState.Left)
-                                Gameplay.WaitToRepeatCounter = 25;
+                                Gameplay.WaitToRepeatCounter = Constants.GameWaitToRepeatKeyLongPause;
                             else
-                                Gameplay.WaitToRepeatCounter = 10;
+                                Gameplay.WaitToRepeatCounter = Constants.GameWaitToRepeatKeyShortPause;
                             if (SelectCardsMenuSelectedColumn > 0)
                             {
                                 SelectCardsMenuSelectedColumn--;
@@ -366,9 +366,9 @@ namespace JaltaVia
                         if ((Input.PressedState.Right && !Input.PreviousPressedState.Right) || (Input.PressedState.Right && Input.PreviousPressedState.Right && Gameplay.WaitToRepeatCounter == 0))
                         {
                             if (!Input.PreviousPressedState.Right)
-                                Gameplay.WaitToRepeatCounter = 25;
+                                Gameplay.WaitToRepeatCounter = Constants.GameWaitToRepeatKeyLongPause;
                             else
-                                Gameplay.WaitToRepeatCounter = 10;
+                                Gameplay.WaitToRepeatCounter = Constants.GameWaitToRepeatKeyShortPause;
                             if (SelectCardsMenuSelectedColumn < SelectCardsMenuAvaliableCards.Count - 1)
                             {
                                 SelectCardsMenuSelectedColumn++;
@@ -717,7 +717,7 @@ namespace JaltaVia
                 }
             }
             //draw background color
-            Rectangle myRectangle = new Rectangle((1280 - (PanelWidth + ThumbnailSeparation * 2)) / 2, Globals.Block2PixelY(PanelBlockY) - ThumbnailSeparation / 2, PanelWidth + ThumbnailSeparation * 2, PanelBlockHeight * ThumbnailSeparation + ThumbnailSeparation);
+            Rectangle myRectangle = new Rectangle((Constants.ScreenWidth - (PanelWidth + Constants.BlockSize * 2)) / 2, Globals.Block2PixelY(PanelBlockY) - Constants.BlockSize / 2, PanelWidth + Constants.BlockSize * 2, PanelBlockHeight * Constants.BlockSize + Constants.BlockSize);
             Rectangle otherRectangle = myRectangle;
             MySpriteBatch.Draw(Textures.White, otherRectangle, PanelColor);
             if (Gameplay.GameplayState == EGameplayState.NoGame)
@@ -725,7 +725,7 @@ namespace JaltaVia
                 if (CurrentMenu == ECurrentMenu.Main || CurrentMenu == ECurrentMenu.NewGame)
                 {
                     //draw Title
-                    MySpriteBatch.Draw(Textures.Title, new Vector2((1280 - Textures.Title.Width) / 2, TitleY), Color.White);
+                    MySpriteBatch.Draw(Textures.Title, new Vector2((Constants.ScreenWidth - Textures.Title.Width) / 2, TitleY), Color.White);
                 }
             }
 
@@ -746,18 +746,18 @@ namespace JaltaVia
 
                 //center the item name
                 string ItemName = MenuItems[ItemIndex].Text;
-                Vector2 ItemPosition = new Vector2((1280 - Convert.ToInt32((ItemIndex == SelectedIndex ? Textures.MenuBoldSpriteFont : Textures.MenuSpriteFont).MeasureString(ItemName).X)) / 2, Globals.Block2PixelY(MenuItemBlockY));
+                Vector2 ItemPosition = new Vector2((Constants.ScreenWidth - Convert.ToInt32((ItemIndex == SelectedIndex ? Textures.MenuBoldSpriteFont : Textures.MenuSpriteFont).MeasureString(ItemName).X)) / 2, Globals.Block2PixelY(MenuItemBlockY));
 
                 //for some menus, use left alignment and lower width
                 if (CurrentMenu == ECurrentMenu.Options)
                 {
-                    ItemPosition.X = myRectangle.Left + ThumbnailSeparation;
+                    ItemPosition.X = myRectangle.Left + Constants.BlockSize;
                 }
 
                 //animacion de la barra seleccionada
                 if (ItemIndex == SelectedIndex)
                 {
-                    ItemPosition.X += (float)(Math.Sin(AnimationAngle) * 2);
+                    ItemPosition.X += (float)(Math.Sin(AnimationAngle) * Constants.MenuAnimationRadius);
                 }
                 String Str;
                 Str = MenuItems[ItemIndex].Text;
@@ -773,12 +773,12 @@ namespace JaltaVia
                 //custom drawing for each item
                 if (CurrentMenu == ECurrentMenu.Options)
                 {
-                    int x = (myRectangle.X + ThumbnailSeparation * 2) + LongestOptionWithValueStringWidth;
+                    int x = (myRectangle.X + Constants.BlockSize * 2) + LongestOptionWithValueStringWidth;
                     //volumen de sonido
                     if (ItemIndex == 2 || ItemIndex == 3)
                     {
                         int NarrowCharacterWidth = Convert.ToInt32(Textures.MenuSpriteFont.MeasureString("I").X);
-                        for (int j = 1; j <= 30; j++)
+                        for (int j = 1; j <= Constants.TotalVolumeBars; j++)
                         {
                             Color BarColor;
                             if (ItemIndex == 2)
@@ -812,26 +812,26 @@ namespace JaltaVia
                     for (int x = 0; x <= Textures.Backgrounds.GetUpperBound(0); x++)
                     {
                         Texture2D ThumbnailTexture = Textures.Backgrounds[x, y].ThumbnailTexture != null ? Textures.Backgrounds[x, y].ThumbnailTexture : Textures.Backgrounds[x, y].Texture;
-                        MySpriteBatch.Draw(ThumbnailTexture, new Rectangle(myRectangle.X + ThumbnailSeparation + x * (BackgroundThumbnailWidth + ThumbnailSeparation), myRectangle.Y + ThumbnailSeparation + y * (BackgroundThumbnailHeight + ThumbnailSeparation), BackgroundThumbnailWidth, BackgroundThumbnailHeight), Color.White);
+                        MySpriteBatch.Draw(ThumbnailTexture, new Rectangle(myRectangle.X + Constants.BlockSize + x * (BackgroundThumbnailWidth + ThumbnailSeparation), myRectangle.Y + Constants.BlockSize + y * (BackgroundThumbnailHeight + ThumbnailSeparation), BackgroundThumbnailWidth, BackgroundThumbnailHeight), Color.White);
                     }
                 }
                 //imagen de fondo seleccionada
-                MySpriteBatch.Draw(Textures.SelectedBackground, new Vector2((myRectangle.X + ThumbnailSeparation + BackgroundMenuSelectedX * (BackgroundThumbnailWidth + ThumbnailSeparation)) - (Textures.SelectedBackground.Width - BackgroundThumbnailWidth) / 2, (myRectangle.Y + ThumbnailSeparation + BackgroundMenuSelectedY * (BackgroundThumbnailHeight + ThumbnailSeparation)) - (Textures.SelectedBackground.Height - BackgroundThumbnailHeight) / 2), Color.White);
+                MySpriteBatch.Draw(Textures.SelectedBackground, new Vector2((myRectangle.X + Constants.BlockSize + BackgroundMenuSelectedX * (BackgroundThumbnailWidth + ThumbnailSeparation)) - (Textures.SelectedBackground.Width - BackgroundThumbnailWidth) / 2, (myRectangle.Y + Constants.BlockSize + BackgroundMenuSelectedY * (BackgroundThumbnailHeight + ThumbnailSeparation)) - (Textures.SelectedBackground.Height - BackgroundThumbnailHeight) / 2), Color.White);
             }
             if (CurrentMenu == ECurrentMenu.CardBack)
             {
-                int CardBackWidth = 92;
-                int CardBackHeight = 124;
-                int numero = SeparationBetweenButtonAndText;
+                int CardBackWidth = Constants.MenuCardWidth;
+                int CardBackHeight = Constants.MenuCardHeight;
+                int CardBacksOffsetY = 10;
                 for (int x = 0; x <= Textures.CardBacks.GetUpperBound((int)0); x++)
                 {
                     for (int y = 0; y <= Textures.CardBacks.GetUpperBound((int)1); y++)
                     {
-                        MySpriteBatch.Draw(Textures.CardBacks[x, y].Texture, new Rectangle(myRectangle.X + ThumbnailSeparation + x * (CardBackWidth + ThumbnailSeparation), myRectangle.Y + ThumbnailSeparation + y * (CardBackHeight + ThumbnailSeparation) - numero, CardBackWidth, CardBackHeight), Color.White);
+                        MySpriteBatch.Draw(Textures.CardBacks[x, y].Texture, new Rectangle(myRectangle.X + Constants.BlockSize + x * (CardBackWidth + ThumbnailSeparation), myRectangle.Y + Constants.BlockSize + y * (CardBackHeight + ThumbnailSeparation) - CardBacksOffsetY, CardBackWidth, CardBackHeight), Color.White);
                     }
                 }
                 //reverso seleccionado
-                MySpriteBatch.Draw(Textures.SelectedCardBack, new Vector2((myRectangle.X + ThumbnailSeparation + CardBackMenuSelectedX * (132)) - (Textures.SelectedCardBack.Width - CardBackWidth) / 2, (myRectangle.Y + ThumbnailSeparation + CardBackMenuSelectedY * (164)) - (Textures.SelectedCardBack.Height - CardBackHeight) / 2 - numero), Color.White);
+                MySpriteBatch.Draw(Textures.SelectedCardBack, new Vector2((myRectangle.X + Constants.BlockSize + CardBackMenuSelectedX * (CardBackWidth + ThumbnailSeparation)) - (Textures.SelectedCardBack.Width - CardBackWidth) / 2, (myRectangle.Y + Constants.BlockSize + CardBackMenuSelectedY * (CardBackHeight + ThumbnailSeparation)) - (Textures.SelectedCardBack.Height - CardBackHeight) / 2 - CardBacksOffsetY), Color.White);
             }
             if (CurrentMenu == ECurrentMenu.HighScores)
             {
@@ -841,11 +841,11 @@ namespace JaltaVia
                 int NumberWidth = (int)Textures.MenuSpriteFont.MeasureString("0").X;
                 int GamertagHeaderWidth = (int)Textures.MenuSpriteFont.MeasureString(Texts.TimeUsed).X;
                 int ScoreHeaderWidth = (int)Textures.MenuSpriteFont.MeasureString(Texts.Score).X;
-                int NumberX = myRectangle.X + ThumbnailSeparation;
-                int GamertagX = myRectangle.X + ThumbnailSeparation - NumberWidth;
-                int ScoreX = GamertagX + NumberWidth * 2 + ThumbnailSeparation;
+                int NumberX = myRectangle.X + Constants.BlockSize;
+                int GamertagX = myRectangle.X + Constants.BlockSize - NumberWidth;
+                int ScoreX = GamertagX + NumberWidth * 2 + Constants.BlockSize;
                 int TimeX = myRectangle.Right - 320;
-                int TimeCenter = myRectangle.Right - ThumbnailSeparation - GamertagHeaderWidth;
+                int TimeCenter = myRectangle.Right - Constants.BlockSize - GamertagHeaderWidth;
                 List<CHighScore> ListToView = Globals.HighScores[HighScoresMenu_ListToView];
                 String MyString;
                 MyString = Texts.HighScoresMenu_HighScores.ToUpper();
@@ -865,7 +865,7 @@ namespace JaltaVia
                 DrawStringWithShadow(MySpriteBatch, Texts.Gamertag, new Vector2(ScoreX, Globals.Block2PixelY(PanelBlockY + 1)), MyTextColor);
                 DrawStringWithShadow(MySpriteBatch, Texts.Score, new Vector2(TimeX, Globals.Block2PixelY(PanelBlockY + 1)), MyTextColor);
                 DrawStringWithShadow(MySpriteBatch, Texts.TimeUsed, new Vector2(TimeCenter, Globals.Block2PixelY(PanelBlockY + 1)), MyTextColor);
-                for (int i = 0; i <= SeparationBetweenButtonAndText - 1; i++)
+                for (int i = 0; i <= Constants.MaxHighScoresCount - 1; i++)
                 {
                     int y = Globals.Block2PixelY(PanelBlockY + 2 + i);
                     int TimeRightPoint = GamertagX + NumberWidth * 3;
@@ -908,8 +908,8 @@ namespace JaltaVia
             }
             if (CurrentMenu == ECurrentMenu.HelpControls)
             {
-                int xPoint = (1280 - Textures.HelpController.Width) / 2;
-                int yPoint = ((720 - Textures.HelpController.Height) / 2 - 5) - 45;
+                int xPoint = (Constants.ScreenWidth - Textures.HelpController.Width) / 2;
+                int yPoint = ((Constants.ScreenHeight - Textures.HelpController.Height) / 2 - 5) - 45;
                 MySpriteBatch.Draw(Textures.HelpController, new Vector2(xPoint, yPoint), Color.White);
                 Vector2 LocationLeftStick = new Vector2(xPoint + 86, yPoint + 107 - 35);
                 Vector2 LocationStart = new Vector2(xPoint + 210, yPoint + 63 - 35);
@@ -938,53 +938,53 @@ namespace JaltaVia
                 int BlockNumber = 0;
                 int xPointIndent = 5;
                 string IndentString = "   ";
-                DrawSmallStringWithShadowBold(MySpriteBatch, Texts.HelpRulesMainTitle, new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor2);
+                DrawSmallStringWithShadowBold(MySpriteBatch, Texts.HelpRulesMainTitle, new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor2);
                 BlockNumber += 1;
-                DrawSmallBulletWithShadow(MySpriteBatch, new Vector2(myRectangle.X + ThumbnailSeparation + xPointIndent, yPoint + BlockNumber * BlockHeight), TextColor);
-                DrawSmallStringWithShadow(MySpriteBatch, IndentString + Texts.HelpRulesLines[0], new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallBulletWithShadow(MySpriteBatch, new Vector2(myRectangle.X + Constants.BlockSize + xPointIndent, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallStringWithShadow(MySpriteBatch, IndentString + Texts.HelpRulesLines[0], new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor);
                 BlockNumber += 1;
-                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesLines[1], new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesLines[1], new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor);
                 BlockNumber += 1;
-                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesLines[2], new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesLines[2], new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor);
                 BlockNumber += 1;
-                DrawSmallBulletWithShadow(MySpriteBatch, new Vector2(myRectangle.X + ThumbnailSeparation + xPointIndent, yPoint + BlockNumber * BlockHeight), TextColor);
-                DrawSmallStringWithShadow(MySpriteBatch, IndentString + Texts.HelpRulesLines[3], new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallBulletWithShadow(MySpriteBatch, new Vector2(myRectangle.X + Constants.BlockSize + xPointIndent, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallStringWithShadow(MySpriteBatch, IndentString + Texts.HelpRulesLines[3], new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor);
                 BlockNumber += 1;
-                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesTitleFoundations, new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor2);
+                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesTitleFoundations, new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor2);
                 BlockNumber += 1;
-                DrawSmallBulletWithShadow(MySpriteBatch, new Vector2(myRectangle.X + ThumbnailSeparation + xPointIndent, yPoint + BlockNumber * BlockHeight), TextColor);
-                DrawSmallStringWithShadow(MySpriteBatch, IndentString + Texts.HelpRulesLines[4], new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallBulletWithShadow(MySpriteBatch, new Vector2(myRectangle.X + Constants.BlockSize + xPointIndent, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallStringWithShadow(MySpriteBatch, IndentString + Texts.HelpRulesLines[4], new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor);
                 BlockNumber += 1;
-                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesLines[5], new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesLines[5], new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor);
                 BlockNumber += 1;
-                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesLines[6], new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesLines[6], new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor);
                 BlockNumber += 1;
-                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesTitleTableauPiles, new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor2);
+                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesTitleTableauPiles, new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor2);
                 BlockNumber += 1;
-                DrawSmallBulletWithShadow(MySpriteBatch, new Vector2(myRectangle.X + ThumbnailSeparation + xPointIndent, yPoint + BlockNumber * BlockHeight), TextColor);
-                DrawSmallStringWithShadow(MySpriteBatch, IndentString + Texts.HelpRulesLines[7], new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallBulletWithShadow(MySpriteBatch, new Vector2(myRectangle.X + Constants.BlockSize + xPointIndent, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallStringWithShadow(MySpriteBatch, IndentString + Texts.HelpRulesLines[7], new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor);
                 BlockNumber += 1;
-                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesLines[8], new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesLines[8], new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor);
                 BlockNumber += 1;
-                DrawSmallBulletWithShadow(MySpriteBatch, new Vector2(myRectangle.X + ThumbnailSeparation + xPointIndent, yPoint + BlockNumber * BlockHeight), TextColor);
-                DrawSmallStringWithShadow(MySpriteBatch, IndentString + Texts.HelpRulesLines[9], new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallBulletWithShadow(MySpriteBatch, new Vector2(myRectangle.X + Constants.BlockSize + xPointIndent, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallStringWithShadow(MySpriteBatch, IndentString + Texts.HelpRulesLines[9], new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor);
                 BlockNumber += 1;
-                DrawSmallBulletWithShadow(MySpriteBatch, new Vector2(myRectangle.X + ThumbnailSeparation + xPointIndent, yPoint + BlockNumber * BlockHeight), TextColor);
-                DrawSmallStringWithShadow(MySpriteBatch, IndentString + Texts.HelpRulesLines[10], new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallBulletWithShadow(MySpriteBatch, new Vector2(myRectangle.X + Constants.BlockSize + xPointIndent, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallStringWithShadow(MySpriteBatch, IndentString + Texts.HelpRulesLines[10], new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor);
                 BlockNumber += 1;
-                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesLines[11], new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesLines[11], new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor);
                 BlockNumber += 1;
-                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesLines[12], new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesLines[12], new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor);
                 BlockNumber += 1;
-                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesLines[13], new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesLines[13], new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor);
                 BlockNumber += 1;
-                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesTitleStock, new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor2);
+                DrawSmallStringWithShadow(MySpriteBatch, Texts.HelpRulesTitleStock, new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor2);
                 BlockNumber += 1;
-                DrawSmallBulletWithShadow(MySpriteBatch, new Vector2(myRectangle.X + ThumbnailSeparation + xPointIndent, yPoint + BlockNumber * BlockHeight), TextColor);
-                DrawSmallStringWithShadow(MySpriteBatch, IndentString + Texts.HelpRulesLines[14], new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallBulletWithShadow(MySpriteBatch, new Vector2(myRectangle.X + Constants.BlockSize + xPointIndent, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallStringWithShadow(MySpriteBatch, IndentString + Texts.HelpRulesLines[14], new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor);
                 BlockNumber += 1;
-                DrawSmallBulletWithShadow(MySpriteBatch, new Vector2(myRectangle.X + ThumbnailSeparation + xPointIndent, yPoint + BlockNumber * BlockHeight), TextColor);
-                DrawSmallStringWithShadow(MySpriteBatch, IndentString + Texts.HelpRulesLines[15], new Vector2(myRectangle.X + ThumbnailSeparation, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallBulletWithShadow(MySpriteBatch, new Vector2(myRectangle.X + Constants.BlockSize + xPointIndent, yPoint + BlockNumber * BlockHeight), TextColor);
+                DrawSmallStringWithShadow(MySpriteBatch, IndentString + Texts.HelpRulesLines[15], new Vector2(myRectangle.X + Constants.BlockSize, yPoint + BlockNumber * BlockHeight), TextColor);
                 BlockNumber += 1;
                 int xPoint = myRectangle.Right - Textures.HelpRules.Width - 25;
                 yPoint = myRectangle.Y + 81 - 5;
@@ -1005,7 +1005,7 @@ namespace JaltaVia
                 {
                     case ECurrentMenu.NewGameConfirmation:
                     case ECurrentMenu.ExitConfirmation:
-                        DrawStringWithShadow(MySpriteBatch, Texts.QuitGameQuestion, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(PanelBlockY)), TextColor);
+                        DrawStringWithShadow(MySpriteBatch, Texts.QuitGameQuestion, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(PanelBlockY)), TextColor);
                         MyString1 = Texts.Yes;
                         MyString2 = Texts.No;
                         break;
@@ -1015,7 +1015,7 @@ namespace JaltaVia
                         MyString2 = Texts.Back;
                         break;
                     case ECurrentMenu.SelectCards:
-                        DrawStringWithShadow(MySpriteBatch, Texts.SelectCardsMenu_Text, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(PanelBlockY)), TextColor);
+                        DrawStringWithShadow(MySpriteBatch, Texts.SelectCardsMenu_Text, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(PanelBlockY)), TextColor);
                         MyString1 = Texts.Move;
                         MyString2 = Texts.Cancel;
                         break;
@@ -1024,13 +1024,13 @@ namespace JaltaVia
                         MyString2 = Texts.PreviousPage;
                         break;
                     case ECurrentMenu.DemoAdForHighScores:
-                        DrawStringWithShadow(MySpriteBatch, Texts.HighScoresDemoNotice1, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(PanelBlockY)), TextColor);
+                        DrawStringWithShadow(MySpriteBatch, Texts.HighScoresDemoNotice1, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(PanelBlockY)), TextColor);
                         MyString1 = Texts.UnlockFullGame;
                         MyString2 = Texts.Back;
                         break;
                     case ECurrentMenu.DemoAdForMovementLimit:
-                        DrawStringWithShadow(MySpriteBatch, Texts.DemoNotice1, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(PanelBlockY)), TextColor);
-                        DrawStringWithShadow(MySpriteBatch, Texts.DemoNotice2, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(PanelBlockY + 1)), TextColor);
+                        DrawStringWithShadow(MySpriteBatch, Texts.DemoNotice1, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(PanelBlockY)), TextColor);
+                        DrawStringWithShadow(MySpriteBatch, Texts.DemoNotice2, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(PanelBlockY + 1)), TextColor);
                         MyString1 = Texts.UnlockFullGame;
                         MyString2 = Texts.ReturnToMainMenu;
                         break;
@@ -1048,30 +1048,30 @@ namespace JaltaVia
             {
                 int ActualBlock = PanelBlockY;
                 //general title
-                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_TitleGeneral, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(ActualBlock)), TextColor2);
+                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_TitleGeneral, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(ActualBlock)), TextColor2);
                 ActualBlock += 1;
                 //general credit
-                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_CreditGeneral1, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(ActualBlock)), TextColor);
+                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_CreditGeneral1, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(ActualBlock)), TextColor);
                 ActualBlock += 2;
                 //graphics title
-                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_TitleGraphics, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(ActualBlock)), TextColor2);
+                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_TitleGraphics, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(ActualBlock)), TextColor2);
                 ActualBlock += 1;
                 //graphics credit
-                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_CreditGraphics1, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(ActualBlock)), TextColor);
+                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_CreditGraphics1, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(ActualBlock)), TextColor);
                 ActualBlock += 1;
-                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_CreditGraphics2, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(ActualBlock)), TextColor);
+                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_CreditGraphics2, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(ActualBlock)), TextColor);
                 ActualBlock += 1;
-                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_CreditGraphics3, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(ActualBlock)), TextColor);
+                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_CreditGraphics3, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(ActualBlock)), TextColor);
                 ActualBlock += 1;
-                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_CreditGraphics4, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(ActualBlock)), TextColor);
+                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_CreditGraphics4, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(ActualBlock)), TextColor);
                 ActualBlock += 1;
-                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_CreditGraphics5, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(ActualBlock)), TextColor);
+                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_CreditGraphics5, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(ActualBlock)), TextColor);
                 ActualBlock += 2;
                 //music title
-                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_TitleMusic, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(ActualBlock)), TextColor2);
+                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_TitleMusic, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(ActualBlock)), TextColor2);
                 ActualBlock += 1;
                 //music credit
-                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_CreditMusic1, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(ActualBlock)), TextColor);
+                DrawStringWithShadow(MySpriteBatch, Texts.CreditsMenu_CreditMusic1, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(ActualBlock)), TextColor);
                 //Back button
                 int BackWidth = GetButtonWithStringWidth(Texts.Back);
                 int BoxWidth = myRectangle.Width - BackWidth;
@@ -1083,27 +1083,27 @@ namespace JaltaVia
                 //congratulations
                 int NumberWidth = (int)Textures.MenuSpriteFont.MeasureString("0").X;
                 string TimeOfGame = Gameplay.GetTimeStringFromFrames(Gameplay.TimeFrames);
-                MySpriteBatch.Draw(Textures.Congratulations, new Vector2(myRectangle.Left + ThumbnailSeparation, myRectangle.Top + ThumbnailSeparation), Color.White);
+                MySpriteBatch.Draw(Textures.Congratulations, new Vector2(myRectangle.Left + Constants.BlockSize, myRectangle.Top + Constants.BlockSize), Color.White);
                 int ActualBlock = PanelBlockY + 3;
-                DrawStringWithShadow(MySpriteBatch, Texts.CongratulationsMenu_TimeUsed, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(ActualBlock)), TextColor);
-                DrawStringWithShadowMonospaced(MySpriteBatch, TimeOfGame, new Vector2(myRectangle.Right - ThumbnailSeparation - NumberWidth * TimeOfGame.Length, Globals.Block2PixelY(ActualBlock)), TextColor, NumberWidth);
+                DrawStringWithShadow(MySpriteBatch, Texts.CongratulationsMenu_TimeUsed, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(ActualBlock)), TextColor);
+                DrawStringWithShadowMonospaced(MySpriteBatch, TimeOfGame, new Vector2(myRectangle.Right - Constants.BlockSize - NumberWidth * TimeOfGame.Length, Globals.Block2PixelY(ActualBlock)), TextColor, NumberWidth);
                 ActualBlock += 1;
-                DrawStringWithShadow(MySpriteBatch, Texts.CongratulationsMenu_TimeBonus, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(ActualBlock)), TextColor);
-                DrawStringWithShadowMonospaced(MySpriteBatch, CongratulationsMenuTimeBonus.ToString(), new Vector2(myRectangle.Right - ThumbnailSeparation - NumberWidth * CongratulationsMenuTimeBonus.ToString().Length, Globals.Block2PixelY(ActualBlock)), TextColor, NumberWidth);
+                DrawStringWithShadow(MySpriteBatch, Texts.CongratulationsMenu_TimeBonus, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(ActualBlock)), TextColor);
+                DrawStringWithShadowMonospaced(MySpriteBatch, CongratulationsMenuTimeBonus.ToString(), new Vector2(myRectangle.Right - Constants.BlockSize - NumberWidth * CongratulationsMenuTimeBonus.ToString().Length, Globals.Block2PixelY(ActualBlock)), TextColor, NumberWidth);
                 ActualBlock += 1;
-                DrawStringWithShadow(MySpriteBatch, Texts.CongratulationsMenu_FinalScore, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(ActualBlock)), TextColor);
-                DrawStringWithShadowMonospaced(MySpriteBatch, Gameplay.Score.ToString(), new Vector2(myRectangle.Right - ThumbnailSeparation - NumberWidth * Gameplay.Score.ToString().Length, Globals.Block2PixelY(ActualBlock)), TextColor, NumberWidth);
+                DrawStringWithShadow(MySpriteBatch, Texts.CongratulationsMenu_FinalScore, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(ActualBlock)), TextColor);
+                DrawStringWithShadowMonospaced(MySpriteBatch, Gameplay.Score.ToString(), new Vector2(myRectangle.Right - Constants.BlockSize - NumberWidth * Gameplay.Score.ToString().Length, Globals.Block2PixelY(ActualBlock)), TextColor, NumberWidth);
                 ActualBlock += 2;
                 if (CongratulationsMenuNewHighScore)
                 {
-                    DrawStringWithShadow(MySpriteBatch, Texts.NewHighScoreNotice, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(ActualBlock)), TextColor);
+                    DrawStringWithShadow(MySpriteBatch, Texts.NewHighScoreNotice, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(ActualBlock)), TextColor);
                     ActualBlock += 2;
                 }
                 DrawButtonWithString(MySpriteBatch, Textures.ButtonA, Texts.ReturnToMainMenu, false, new Vector2(myRectangle.Left + (myRectangle.Width - GetButtonWithStringWidth(Texts.ReturnToMainMenu)) / 2, Globals.Block2PixelY(ActualBlock)));
             }
             if (CurrentMenu == ECurrentMenu.CantDeal)
             {
-                DrawStringWithShadow(MySpriteBatch, Texts.CantDealMenu_Text, new Vector2(myRectangle.Left + ThumbnailSeparation, Globals.Block2PixelY(PanelBlockY)), TextColor);
+                DrawStringWithShadow(MySpriteBatch, Texts.CantDealMenu_Text, new Vector2(myRectangle.Left + Constants.BlockSize, Globals.Block2PixelY(PanelBlockY)), TextColor);
                 int BackWidth = GetButtonWithStringWidth(Texts.Continue);
                 int BoxWidth = myRectangle.Width - BackWidth;
                 int Wpoint = myRectangle.X + BoxWidth / 2;
@@ -1138,7 +1138,7 @@ namespace JaltaVia
                     }
                     for (int CardIndex = 0; CardIndex <= ColumnOfCards.Count - 1; CardIndex++)
                     {
-                        y = Globals.Block2PixelY(PanelBlockY + 2) + CardIndex * 22;
+                        y = Globals.Block2PixelY(PanelBlockY + 2) + CardIndex * Constants.MenuCardSeparation;
                         Gameplay.DrawCardWithCustomColor(MySpriteBatch, ColumnOfCards[CardIndex], x, y, MyColor);
                     }
                     if (ColumnIndex == SelectCardsMenuSelectedColumn)
@@ -1252,7 +1252,7 @@ namespace JaltaVia
                 SelectedIndex = 0;
             }
             LongestOptionWithValueStringWidth = GetLongestStringWidth(Texts.OptionsMenu_SoundVolume, Texts.OptionsMenu_MusicVolume, Texts.OptionsMenu_Vibration, Texts.OptionsMenu_CursorAnimation);
-            PanelWidth = ThumbnailSeparation + LongestOptionWithValueStringWidth + 30 * Convert.ToInt32(Textures.MenuSpriteFont.MeasureString("I").X);
+            PanelWidth = Constants.BlockSize + LongestOptionWithValueStringWidth + Constants.TotalVolumeBars * Convert.ToInt32(Textures.MenuSpriteFont.MeasureString("I").X);
         }
 
         public void LoadHighScoresMenu()
@@ -1292,7 +1292,7 @@ namespace JaltaVia
         {
             CurrentMenu = ECurrentMenu.Background;
             MenuItems.Clear();
-            PanelBlockHeight = (BackgroundThumbnailHeight * (Textures.Backgrounds.GetUpperBound((int)1) + 1) + ThumbnailSeparation * Textures.Backgrounds.GetUpperBound((int)1)) / ThumbnailSeparation + 2;
+            PanelBlockHeight = (BackgroundThumbnailHeight * (Textures.Backgrounds.GetUpperBound((int)1) + 1) + ThumbnailSeparation * Textures.Backgrounds.GetUpperBound((int)1)) / Constants.BlockSize + 2;
             PanelWidth = BackgroundThumbnailWidth * (Textures.Backgrounds.GetUpperBound((int)0) + 1) + ThumbnailSeparation * Textures.Backgrounds.GetUpperBound((int)0);
             for (int x = 0; x <= Textures.Backgrounds.GetUpperBound((int)0); x++)
             {
@@ -1311,10 +1311,10 @@ namespace JaltaVia
         {
             CurrentMenu = ECurrentMenu.CardBack;
             MenuItems.Clear();
-            int CardBackWidth = 92;
-            int CardBackHeight = 124;
+            int CardBackWidth = Constants.MenuCardWidth;
+            int CardBackHeight = Constants.MenuCardHeight;
             PanelWidth = CardBackWidth * (Textures.CardBacks.GetUpperBound((int)0) + 1) + ThumbnailSeparation * Textures.CardBacks.GetUpperBound((int)0);
-            PanelBlockHeight = (CardBackHeight * (Textures.CardBacks.GetUpperBound((int)1) + 1) + ThumbnailSeparation * Textures.CardBacks.GetUpperBound((int)1)) / ThumbnailSeparation + 2;
+            PanelBlockHeight = (CardBackHeight * (Textures.CardBacks.GetUpperBound((int)1) + 1) + ThumbnailSeparation * Textures.CardBacks.GetUpperBound((int)1)) / Constants.BlockSize + 2;
             for (int x = 0; x <= Textures.CardBacks.GetUpperBound((int)0); x++)
             {
                 for (int y = 0; y <= Textures.CardBacks.GetUpperBound((int)1); y++)
@@ -1337,7 +1337,7 @@ namespace JaltaVia
             SelectCardsMenuFirstVisibleColumn = 0;
             MenuItems.Clear();
             PanelWidth = 500;
-            PanelBlockHeight = ((116 + 22 * (SelectCardsMenuAvaliableCards.Count - 1)) / ThumbnailSeparation + 1) + 4;
+            PanelBlockHeight = ((Constants.CardHeight + Constants.MenuCardSeparation * (SelectCardsMenuAvaliableCards.Count - 1)) / Constants.BlockSize + 1) + 4;
         }
 
         public void LoadDemoAdForMovementLimitMenu()
