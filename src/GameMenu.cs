@@ -839,13 +839,13 @@ namespace JaltaVia
                 CHighScore MyHighScoreRow;
                 Color MyTextColor = TextColor;
                 int NumberWidth = (int)Textures.MenuSpriteFont.MeasureString("0").X;
-                int GamertagHeaderWidth = (int)Textures.MenuSpriteFont.MeasureString(Texts.TimeUsed).X;
+                int TimeHeaderWidth = (int)Textures.MenuSpriteFont.MeasureString(Texts.TimeUsed).X;
                 int ScoreHeaderWidth = (int)Textures.MenuSpriteFont.MeasureString(Texts.Score).X;
-                int NumberX = myRectangle.X + Constants.BlockSize;
-                int GamertagX = myRectangle.X + Constants.BlockSize - NumberWidth;
-                int ScoreX = GamertagX + NumberWidth * 2 + Constants.BlockSize;
-                int TimeX = myRectangle.Right - 320;
-                int TimeCenter = myRectangle.Right - Constants.BlockSize - GamertagHeaderWidth;
+                int HeaderX = myRectangle.X + Constants.BlockSize;
+                int NumberX = myRectangle.X + Constants.BlockSize - NumberWidth;
+                int GamertagX = NumberX + NumberWidth * 2 + Constants.BlockSize;
+                int ScoreX = myRectangle.Right - 320;
+                int TimeX = myRectangle.Right - Constants.BlockSize - TimeHeaderWidth;
                 List<CHighScore> ListToView = Globals.HighScores[HighScoresMenu_ListToView];
                 String MyString;
                 MyString = Texts.HighScoresMenu_HighScores.ToUpper();
@@ -861,16 +861,16 @@ namespace JaltaVia
                         MyString += Texts.HighScoresMenu_DifficultyFour.ToUpper(); ;
                         break;
                 }
-                DrawStringWithShadowBold(MySpriteBatch, MyString, new Vector2(NumberX, Globals.Block2PixelY(PanelBlockY)), MyTextColor);
-                DrawStringWithShadow(MySpriteBatch, Texts.Gamertag, new Vector2(ScoreX, Globals.Block2PixelY(PanelBlockY + 1)), MyTextColor);
-                DrawStringWithShadow(MySpriteBatch, Texts.Score, new Vector2(TimeX, Globals.Block2PixelY(PanelBlockY + 1)), MyTextColor);
-                DrawStringWithShadow(MySpriteBatch, Texts.TimeUsed, new Vector2(TimeCenter, Globals.Block2PixelY(PanelBlockY + 1)), MyTextColor);
+                DrawStringWithShadowBold(MySpriteBatch, MyString, new Vector2(HeaderX, Globals.Block2PixelY(PanelBlockY)), MyTextColor);
+                DrawStringWithShadow(MySpriteBatch, Texts.Gamertag, new Vector2(GamertagX, Globals.Block2PixelY(PanelBlockY + 1)), MyTextColor);
+                DrawStringWithShadow(MySpriteBatch, Texts.Score, new Vector2(ScoreX, Globals.Block2PixelY(PanelBlockY + 1)), MyTextColor);
+                DrawStringWithShadow(MySpriteBatch, Texts.TimeUsed, new Vector2(TimeX, Globals.Block2PixelY(PanelBlockY + 1)), MyTextColor);
                 for (int i = 0; i <= Constants.MaxHighScoresCount - 1; i++)
                 {
                     int y = Globals.Block2PixelY(PanelBlockY + 2 + i);
-                    int TimeRightPoint = GamertagX + NumberWidth * 3;
+                    int NumberRightPoint = NumberX + NumberWidth * 3;
                     MyString = (i + 1) + ".";
-                    DrawStringWithShadowMonospaced(MySpriteBatch, MyString, new Vector2(TimeRightPoint - NumberWidth * MyString.Length, y), MyTextColor, NumberWidth);
+                    DrawStringWithShadowMonospaced(MySpriteBatch, MyString, new Vector2(NumberRightPoint - NumberWidth * MyString.Length, y), MyTextColor, NumberWidth);
                     if (i < ListToView.Count)
                     {
                         MyHighScoreRow = ListToView[i];
@@ -881,9 +881,9 @@ namespace JaltaVia
                         }
                         int Score = MyHighScoreRow.Score;
                         string TimeOfGame = Gameplay.GetTimeStringFromHoursMinutesSeconds(MyHighScoreRow.TimeHours, MyHighScoreRow.TimeMinutes, MyHighScoreRow.TimeSeconds);
-                        DrawStringWithShadow(MySpriteBatch, Gamertag, new Vector2(ScoreX, y), TextColor2);
-                        DrawStringWithShadowMonospaced(MySpriteBatch, Score.ToString(), new Vector2(TimeX + ScoreHeaderWidth - Score.ToString().Length * NumberWidth, y), TextColor2, NumberWidth);
-                        DrawStringWithShadowMonospaced(MySpriteBatch, TimeOfGame, new Vector2(TimeCenter + (GamertagHeaderWidth - TimeOfGame.Length * NumberWidth) / 2, y), TextColor2, NumberWidth);
+                        DrawStringWithShadow(MySpriteBatch, Gamertag, new Vector2(GamertagX, y), TextColor2);
+                        DrawStringWithShadowMonospaced(MySpriteBatch, Score.ToString(), new Vector2(ScoreX + ScoreHeaderWidth - Score.ToString().Length * NumberWidth, y), TextColor2, NumberWidth);
+                        DrawStringWithShadowMonospaced(MySpriteBatch, TimeOfGame, new Vector2(TimeX + (TimeHeaderWidth - TimeOfGame.Length * NumberWidth) / 2, y), TextColor2, NumberWidth);
                     }
                 }
                 string ToView = Texts.HighScoresMenu_View;
@@ -912,17 +912,17 @@ namespace JaltaVia
                 int yPoint = ((Constants.ScreenHeight - Textures.HelpController.Height) / 2 - 5) - 45;
                 MySpriteBatch.Draw(Textures.HelpController, new Vector2(xPoint, yPoint), Color.White);
                 Vector2 LocationLeftStick = new Vector2(xPoint + 86, yPoint + 107 - 35);
-                Vector2 LocationStart = new Vector2(xPoint + 210, yPoint + 63 - 35);
-                Vector2 LocationBack = new Vector2(xPoint + 302, yPoint + 107 - 35);
+                Vector2 LocationBack = new Vector2(xPoint + 210, yPoint + 63 - 35);
+                Vector2 LocationStart = new Vector2(xPoint + 302, yPoint + 107 - 35);
                 Vector2 LocationA = new Vector2(xPoint + 464, yPoint + 107 - 35);
                 Vector2 LocationB = new Vector2(xPoint + 555, yPoint + 63 - 35);
-                Vector2 LocationRightStick = new Vector2(xPoint + 263 + 5, yPoint + (35 - Convert.ToInt32(Textures.MenuSmallSpriteFont.MeasureString("H").Y)) + 432);
+                Vector2 LocationDPad = new Vector2(xPoint + 263 + 5, yPoint + (35 - Convert.ToInt32(Textures.MenuSmallSpriteFont.MeasureString("H").Y)) + 432);
                 DrawSmallStringWithShadowCenteredInPoint(MySpriteBatch, Texts.HelpController_StickAndDPAD, LocationLeftStick, HelpTagsTextColor);
-                DrawSmallStringWithShadowCenteredInPoint(MySpriteBatch, Texts.HelpController_Back, LocationStart, HelpTagsTextColor);
-                DrawSmallStringWithShadowCenteredInPoint(MySpriteBatch, Texts.HelpController_Start, LocationBack, HelpTagsTextColor);
+                DrawSmallStringWithShadowCenteredInPoint(MySpriteBatch, Texts.HelpController_Back, LocationBack, HelpTagsTextColor);
+                DrawSmallStringWithShadowCenteredInPoint(MySpriteBatch, Texts.HelpController_Start, LocationStart, HelpTagsTextColor);
                 DrawSmallStringWithShadowCenteredInPoint(MySpriteBatch, Texts.HelpController_A, LocationA, HelpTagsTextColor);
                 DrawSmallStringWithShadowCenteredInPoint(MySpriteBatch, Texts.HelpController_B, LocationB, HelpTagsTextColor);
-                DrawSmallStringWithShadowCenteredInPoint(MySpriteBatch, Texts.HelpController_StickAndDPAD, LocationRightStick, HelpTagsTextColor);
+                DrawSmallStringWithShadowCenteredInPoint(MySpriteBatch, Texts.HelpController_StickAndDPAD, LocationDPad, HelpTagsTextColor);
                 string NextPage = Texts.NextPage;
                 string Back = Texts.Back;
                 int y = Globals.Block2PixelY(PanelBlockY + PanelBlockHeight - 1);
@@ -1036,12 +1036,12 @@ namespace JaltaVia
                         break;
                 }
                 int HeightPoint = PanelBlockY + PanelBlockHeight - 1;
-                int xWidth = GetButtonWithStringWidth(MyString1);
-                int yWidth = GetButtonWithStringWidth(MyString2);
-                int BoxWidth = myRectangle.Width - xWidth - yWidth - MinWidth;
+                int ButtonAWidth = GetButtonWithStringWidth(MyString1);
+                int ButtonBWidth = GetButtonWithStringWidth(MyString2);
+                int BoxWidth = myRectangle.Width - ButtonAWidth - ButtonBWidth - MinWidth;
                 int WPoint = myRectangle.X + BoxWidth / 2;
                 DrawButtonWithString(MySpriteBatch, Textures.ButtonA, MyString1, false, new Vector2(WPoint, Globals.Block2PixelY(HeightPoint)));
-                WPoint = myRectangle.Right - BoxWidth / 2 - yWidth;
+                WPoint = myRectangle.Right - BoxWidth / 2 - ButtonBWidth;
                 DrawButtonWithString(MySpriteBatch, Textures.ButtonB, MyString2, false, new Vector2(WPoint, Globals.Block2PixelY(HeightPoint)));
             }
             if (CurrentMenu == ECurrentMenu.Credits)
