@@ -51,7 +51,7 @@ namespace JaltaVia
         int BackgroundMenuSelectedY = 0;
         int CardBackMenuSelectedX = 0;
         int CardBackMenuSelectedY = 0;
-        List<JaltaVia.CGameCard> SelectCardsMenuAvaliableCards = null;
+        List<JaltaVia.CGameCard> SelectCardsMenuAvailableCards = null;
         int SelectCardsMenuSelectedColumn = 0;
         int SelectCardsMenuFirstVisibleColumn = 0;
         int SelectCardsMenuDestinationPileIndex = 0;
@@ -335,7 +335,7 @@ namespace JaltaVia
                         {
                             Sounds.MenuSelect.Play();
                             DisableMenu();
-                            Gameplay.StartMovement(new List<CGameCard>(SelectCardsMenuAvaliableCards.Skip(SelectCardsMenuSelectedColumn)), ECardLocation.Pile, SelectCardsMenuDestinationPileIndex);
+                            Gameplay.StartMovement(new List<CGameCard>(SelectCardsMenuAvailableCards.Skip(SelectCardsMenuSelectedColumn)), ECardLocation.Pile, SelectCardsMenuDestinationPileIndex);
                             return;
                         }
                         //back
@@ -369,7 +369,7 @@ namespace JaltaVia
                                 Gameplay.WaitToRepeatCounter = Constants.GameWaitToRepeatKeyLongPause;
                             else
                                 Gameplay.WaitToRepeatCounter = Constants.GameWaitToRepeatKeyShortPause;
-                            if (SelectCardsMenuSelectedColumn < SelectCardsMenuAvaliableCards.Count - 1)
+                            if (SelectCardsMenuSelectedColumn < SelectCardsMenuAvailableCards.Count - 1)
                             {
                                 SelectCardsMenuSelectedColumn++;
                                 if (SelectCardsMenuSelectedColumn == SelectCardsMenuFirstVisibleColumn + 4)
@@ -1117,19 +1117,19 @@ namespace JaltaVia
                     MySpriteBatch.Draw(Textures.MenuArrowLeft, new Vector2(myRectangle.Left + 28, myRectangle.Top + (myRectangle.Height - Textures.MenuArrowRight.Height) / 2), TextColor);
                 }
                 //right arrow: 28pixeles a la izquierda del derecho
-                if (SelectCardsMenuFirstVisibleColumn < SelectCardsMenuAvaliableCards.Count - 4)
+                if (SelectCardsMenuFirstVisibleColumn < SelectCardsMenuAvailableCards.Count - 4)
                 {
                     MySpriteBatch.Draw(Textures.MenuArrowRight, new Vector2(myRectangle.Right - 28 - Textures.MenuArrowRight.Width, myRectangle.Top + (myRectangle.Height - Textures.MenuArrowRight.Height) / 2), TextColor);
                 }
                 int y = Globals.Block2PixelY(PanelBlockY + 2);
                 int CardPaddingWidth = 108;
-                int AvaliableWidth = myRectangle.Width - 344 - 66;
-                int FirstX = myRectangle.Left + AvaliableWidth / 2;
+                int AvailableWidth = myRectangle.Width - 344 - 66;
+                int FirstX = myRectangle.Left + AvailableWidth / 2;
                 int x = 0;
                 for (int ColumnShownIndex = 0; ColumnShownIndex < 4; ColumnShownIndex++)
                 {
                     int ColumnIndex = SelectCardsMenuFirstVisibleColumn + ColumnShownIndex;
-                    List<CGameCard> ColumnOfCards = new List<CGameCard>(SelectCardsMenuAvaliableCards.Skip(ColumnIndex));
+                    List<CGameCard> ColumnOfCards = new List<CGameCard>(SelectCardsMenuAvailableCards.Skip(ColumnIndex));
                     x = FirstX + ColumnShownIndex * CardPaddingWidth;
                     Color MyColor = Color.White;
                     if (ColumnIndex == SelectCardsMenuSelectedColumn)
@@ -1233,13 +1233,13 @@ namespace JaltaVia
             MenuItemsBlockY = 0;
         }
 
-        public void LoadOptionsMenu(bool resetSeletedIndex)
+        public void LoadOptionsMenu(bool resetSelectedIndex)
         {
             MenuBeforeOptions = CurrentMenu;
             CurrentMenu = ECurrentMenu.Options;
             MenuItems.Clear();
-            MenuItems.Add(SMenuItem.CreateNew(Texts.OptionsMenu_SelectBackdground, new SMenuItem.ExecuteEventHandler(OptionsMenu_SelectBackgroundEventHandler), false));
-            MenuItems.Add(SMenuItem.CreateNew(Texts.OptionsMenu_SelectCardBack, new SMenuItem.ExecuteEventHandler(OptionsMenu_SelectCardBackdEventHandler), false));
+            MenuItems.Add(SMenuItem.CreateNew(Texts.OptionsMenu_SelectBackground, new SMenuItem.ExecuteEventHandler(OptionsMenu_SelectBackgroundEventHandler), false));
+            MenuItems.Add(SMenuItem.CreateNew(Texts.OptionsMenu_SelectCardBack, new SMenuItem.ExecuteEventHandler(OptionsMenu_SelectCardBackEventHandler), false));
             MenuItems.Add(SMenuItem.CreateNew(Texts.OptionsMenu_SoundVolume, null, false));
             MenuItems.Add(SMenuItem.CreateNew(Texts.OptionsMenu_MusicVolume, null, false));
             MenuItems.Add(SMenuItem.CreateNew(Texts.OptionsMenu_CursorAnimation, new SMenuItem.ExecuteEventHandler(OptionsMenu_CursorAnimationEventHandler), false));
@@ -1247,7 +1247,7 @@ namespace JaltaVia
             MenuItems.Add(SMenuItem.CreateNew(Texts.OptionsMenu_Back, new SMenuItem.ExecuteEventHandler(OptionsMenu_BackAndSaveEventHandler), false));
             PanelBlockHeight = MenuItems.Count;
             MenuItemsBlockY = 0;
-            if (resetSeletedIndex)
+            if (resetSelectedIndex)
             {
                 SelectedIndex = 0;
             }
@@ -1331,13 +1331,13 @@ namespace JaltaVia
         public void LoadSelectCardsMenu(List<CGameCard> availableCards, int destinationPileIndex)
         {
             CurrentMenu = ECurrentMenu.SelectCards;
-            SelectCardsMenuAvaliableCards = availableCards;
+            SelectCardsMenuAvailableCards = availableCards;
             SelectCardsMenuDestinationPileIndex = destinationPileIndex;
             SelectCardsMenuSelectedColumn = 0;
             SelectCardsMenuFirstVisibleColumn = 0;
             MenuItems.Clear();
             PanelWidth = 500;
-            PanelBlockHeight = ((Constants.CardHeight + Constants.MenuCardSeparation * (SelectCardsMenuAvaliableCards.Count - 1)) / Constants.BlockSize + 1) + 4;
+            PanelBlockHeight = ((Constants.CardHeight + Constants.MenuCardSeparation * (SelectCardsMenuAvailableCards.Count - 1)) / Constants.BlockSize + 1) + 4;
         }
 
         public void LoadDemoAdForMovementLimitMenu()
@@ -1515,7 +1515,7 @@ namespace JaltaVia
             LoadBackgroundMenu();
         }
 
-        void OptionsMenu_SelectCardBackdEventHandler()
+        void OptionsMenu_SelectCardBackEventHandler()
         {
             LoadCardBackMenu();
         }

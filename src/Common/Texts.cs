@@ -18,7 +18,7 @@ namespace JaltaVia
         public static string MainMenu_HighScores;
         public static string MainMenu_Exit;
         public static string MainMenu_Credits;
-        public static string OptionsMenu_SelectBackdground;
+        public static string OptionsMenu_SelectBackground;
         public static string OptionsMenu_SelectCardBack;
         public static string OptionsMenu_SoundVolume;
         public static string OptionsMenu_MusicVolume;
@@ -107,7 +107,7 @@ namespace JaltaVia
             MainMenu_Options = "Options";
             MainMenu_Credits = "Credits";
             MainMenu_Exit = "Exit";
-            OptionsMenu_SelectBackdground = "Select Background";
+            OptionsMenu_SelectBackground = "Select Background";
             OptionsMenu_SelectCardBack = "Select Card Back";
             OptionsMenu_SoundVolume = "Sound Volume:";
             OptionsMenu_MusicVolume = "Music Volume:";
