@@ -22,9 +22,9 @@ namespace JaltaVia
 
 
         public int SoundVolumeBars = Constants.TotalVolumeBars;
-        public float SoundVolumeFactor { get { return Constants.SoundEffectBaseVolume * ((float)SoundVolumeBars / (float)Constants.TotalVolumeBars); } }
+        public float SoundVolumeFactor { get { return Constants.SoundEffectBaseVolume * ((float)SoundVolumeBars / Constants.TotalVolumeBars); } }
 
         public int MusicVolumeBars = Constants.TotalVolumeBars;
-        public float MusicVolumeFactor { get { return Constants.MediaPlayerBaseVolume * (float)MusicVolumeBars / (float)Constants.TotalVolumeBars; } }
+        public float MusicVolumeFactor { get { return Constants.MediaPlayerBaseVolume * (float)MusicVolumeBars / Constants.TotalVolumeBars; } }
     }
 }

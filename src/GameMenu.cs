@@ -51,7 +51,7 @@ namespace JaltaVia
         int BackgroundMenuSelectedY = 0;
         int CardBackMenuSelectedX = 0;
         int CardBackMenuSelectedY = 0;
-        List<JaltaVia.CGameCard> SelectCardsMenuAvailableCards = null;
+        List<CGameCard> SelectCardsMenuAvailableCards = null;
         int SelectCardsMenuSelectedColumn = 0;
         int SelectCardsMenuFirstVisibleColumn = 0;
         int SelectCardsMenuDestinationPileIndex = 0;
@@ -411,7 +411,7 @@ namespace JaltaVia
                         //derecha
                         if (Input.PressedState.MenuRight && !Input.PreviousPressedState.MenuRight)
                         {
-                            if (BackgroundMenuSelectedX < Textures.Backgrounds.GetUpperBound((int)0))
+                            if (BackgroundMenuSelectedX < Textures.Backgrounds.GetUpperBound(0))
                             {
                                 Sounds.MenuMove.Play();
                                 BackgroundMenuSelectedX++;
@@ -431,7 +431,7 @@ namespace JaltaVia
                         //abajo
                         if (Input.PressedState.MenuDown && !Input.PreviousPressedState.MenuDown)
                         {
-                            if (BackgroundMenuSelectedY < Textures.Backgrounds.GetUpperBound((int)1))
+                            if (BackgroundMenuSelectedY < Textures.Backgrounds.GetUpperBound(1))
                             {
                                 Sounds.MenuMove.Play();
                                 BackgroundMenuSelectedY++;
@@ -471,7 +471,7 @@ namespace JaltaVia
                         //derecha
                         if (Input.PressedState.MenuRight && !Input.PreviousPressedState.MenuRight)
                         {
-                            if (CardBackMenuSelectedX < Textures.CardBacks.GetUpperBound((int)0))
+                            if (CardBackMenuSelectedX < Textures.CardBacks.GetUpperBound(0))
                             {
                                 Sounds.MenuMove.Play();
                                 CardBackMenuSelectedX++;
@@ -491,7 +491,7 @@ namespace JaltaVia
                         //abajo
                         if (Input.PressedState.MenuDown && !Input.PreviousPressedState.MenuDown)
                         {
-                            if (CardBackMenuSelectedY < Textures.CardBacks.GetUpperBound((int)1))
+                            if (CardBackMenuSelectedY < Textures.CardBacks.GetUpperBound(1))
                             {
                                 Sounds.MenuMove.Play();
                                 CardBackMenuSelectedY++;
@@ -718,8 +718,7 @@ namespace JaltaVia
             }
             //draw background color
             Rectangle myRectangle = new Rectangle((Constants.ScreenWidth - (PanelWidth + Constants.BlockSize * 2)) / 2, Globals.Block2PixelY(PanelBlockY) - Constants.BlockSize / 2, PanelWidth + Constants.BlockSize * 2, PanelBlockHeight * Constants.BlockSize + Constants.BlockSize);
-            Rectangle otherRectangle = myRectangle;
-            MySpriteBatch.Draw(Textures.White, otherRectangle, PanelColor);
+            MySpriteBatch.Draw(Textures.White, myRectangle, PanelColor);
             if (Gameplay.GameplayState == EGameplayState.NoGame)
             {
                 if (CurrentMenu == ECurrentMenu.Main || CurrentMenu == ECurrentMenu.NewGame)
@@ -759,15 +758,13 @@ namespace JaltaVia
                 {
                     ItemPosition.X += (float)(Math.Sin(AnimationAngle) * Constants.MenuAnimationRadius);
                 }
-                String Str;
-                Str = MenuItems[ItemIndex].Text;
                 if (ItemIndex == SelectedIndex)
                 {
-                    DrawStringWithShadowBold(MySpriteBatch, Str, ItemPosition, MyColor);
+                    DrawStringWithShadowBold(MySpriteBatch, ItemName, ItemPosition, MyColor);
                 }
                 else
                 {
-                    DrawStringWithShadow(MySpriteBatch, Str, ItemPosition, MyColor);
+                    DrawStringWithShadow(MySpriteBatch, ItemName, ItemPosition, MyColor);
                 }
 
                 //custom drawing for each item
@@ -823,9 +820,9 @@ namespace JaltaVia
                 int CardBackWidth = Constants.MenuCardWidth;
                 int CardBackHeight = Constants.MenuCardHeight;
                 int CardBacksOffsetY = 10;
-                for (int x = 0; x <= Textures.CardBacks.GetUpperBound((int)0); x++)
+                for (int x = 0; x <= Textures.CardBacks.GetUpperBound(0); x++)
                 {
-                    for (int y = 0; y <= Textures.CardBacks.GetUpperBound((int)1); y++)
+                    for (int y = 0; y <= Textures.CardBacks.GetUpperBound(1); y++)
                     {
                         MySpriteBatch.Draw(Textures.CardBacks[x, y].Texture, new Rectangle(myRectangle.X + Constants.BlockSize + x * (CardBackWidth + ThumbnailSeparation), myRectangle.Y + Constants.BlockSize + y * (CardBackHeight + ThumbnailSeparation) - CardBacksOffsetY, CardBackWidth, CardBackHeight), Color.White);
                     }
@@ -852,13 +849,13 @@ namespace JaltaVia
                 switch ((EDifficulty)HighScoresMenu_ListToView)
                 {
                     case EDifficulty.OneSuit:
-                        MyString += Texts.HighScoresMenu_DifficultyOne.ToUpper(); ;
+                        MyString += Texts.HighScoresMenu_DifficultyOne.ToUpper();
                         break;
                     case EDifficulty.TwoSuits:
-                        MyString += Texts.HighScoresMenu_DifficultyTwo.ToUpper(); ;
+                        MyString += Texts.HighScoresMenu_DifficultyTwo.ToUpper();
                         break;
                     case EDifficulty.FourSuits:
-                        MyString += Texts.HighScoresMenu_DifficultyFour.ToUpper(); ;
+                        MyString += Texts.HighScoresMenu_DifficultyFour.ToUpper();
                         break;
                 }
                 DrawStringWithShadowBold(MySpriteBatch, MyString, new Vector2(HeaderX, Globals.Block2PixelY(PanelBlockY)), MyTextColor);
@@ -1174,7 +1171,7 @@ namespace JaltaVia
             }
 
             PanelWidth = 0;
-            foreach (JaltaVia.SMenuItem Item in MenuItems)
+            foreach (SMenuItem Item in MenuItems)
             {
                 if (Convert.ToInt32(Textures.MenuSpriteFont.MeasureString(Item.Text).X) > PanelWidth)
                 {
@@ -1222,7 +1219,7 @@ namespace JaltaVia
             MenuItems.Add(SMenuItem.CreateNew(Texts.NewGameMenu_DifficultyFour, new SMenuItem.ExecuteEventHandler(NewGameMenu_FourEventHandler), false));
             SelectedIndex = LoadNewGameMenu_LastSelectedIndex;
             PanelWidth = 0;
-            foreach (JaltaVia.SMenuItem Item in MenuItems)
+            foreach (SMenuItem Item in MenuItems)
             {
                 if (Convert.ToInt32(Textures.MenuSpriteFont.MeasureString(Item.Text).X) > PanelWidth)
                 {
@@ -1292,11 +1289,11 @@ namespace JaltaVia
         {
             CurrentMenu = ECurrentMenu.Background;
             MenuItems.Clear();
-            PanelBlockHeight = (BackgroundThumbnailHeight * (Textures.Backgrounds.GetUpperBound((int)1) + 1) + ThumbnailSeparation * Textures.Backgrounds.GetUpperBound((int)1)) / Constants.BlockSize + 2;
-            PanelWidth = BackgroundThumbnailWidth * (Textures.Backgrounds.GetUpperBound((int)0) + 1) + ThumbnailSeparation * Textures.Backgrounds.GetUpperBound((int)0);
-            for (int x = 0; x <= Textures.Backgrounds.GetUpperBound((int)0); x++)
+            PanelBlockHeight = (BackgroundThumbnailHeight * (Textures.Backgrounds.GetUpperBound(1) + 1) + ThumbnailSeparation * Textures.Backgrounds.GetUpperBound(1)) / Constants.BlockSize + 2;
+            PanelWidth = BackgroundThumbnailWidth * (Textures.Backgrounds.GetUpperBound(0) + 1) + ThumbnailSeparation * Textures.Backgrounds.GetUpperBound(0);
+            for (int x = 0; x <= Textures.Backgrounds.GetUpperBound(0); x++)
             {
-                for (int y = 0; y <= Textures.Backgrounds.GetUpperBound((int)1); y++)
+                for (int y = 0; y <= Textures.Backgrounds.GetUpperBound(1); y++)
                 {
                     if (Textures.Backgrounds[x, y].Texture == Globals.Options.BackgroundTexture)
                     {
@@ -1313,11 +1310,11 @@ namespace JaltaVia
             MenuItems.Clear();
             int CardBackWidth = Constants.MenuCardWidth;
             int CardBackHeight = Constants.MenuCardHeight;
-            PanelWidth = CardBackWidth * (Textures.CardBacks.GetUpperBound((int)0) + 1) + ThumbnailSeparation * Textures.CardBacks.GetUpperBound((int)0);
-            PanelBlockHeight = (CardBackHeight * (Textures.CardBacks.GetUpperBound((int)1) + 1) + ThumbnailSeparation * Textures.CardBacks.GetUpperBound((int)1)) / Constants.BlockSize + 2;
-            for (int x = 0; x <= Textures.CardBacks.GetUpperBound((int)0); x++)
+            PanelWidth = CardBackWidth * (Textures.CardBacks.GetUpperBound(0) + 1) + ThumbnailSeparation * Textures.CardBacks.GetUpperBound(0);
+            PanelBlockHeight = (CardBackHeight * (Textures.CardBacks.GetUpperBound(1) + 1) + ThumbnailSeparation * Textures.CardBacks.GetUpperBound(1)) / Constants.BlockSize + 2;
+            for (int x = 0; x <= Textures.CardBacks.GetUpperBound(0); x++)
             {
-                for (int y = 0; y <= Textures.CardBacks.GetUpperBound((int)1); y++)
+                for (int y = 0; y <= Textures.CardBacks.GetUpperBound(1); y++)
                 {
                     if ((Textures.CardBacks[x, y].Texture == Globals.Options.CardBackTexture))
                     {

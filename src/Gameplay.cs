@@ -9,7 +9,7 @@ namespace JaltaVia
 	static class Gameplay
 	{
 		const int StartingScore = 500;
-		const int numberOfCharactersInTime = 7;
+		const int NumberOfCharactersInTime = 7;
 
 		static Random RandomGenerator = new Random();
 
@@ -334,20 +334,19 @@ namespace JaltaVia
 		public static string GetTimeStringFromFrames(int timeFrames)
 		{
 			var result = TimeSpan.FromSeconds(timeFrames / Globals.GameInstance.FramesPerSecond).ToString();
-			result = result.Remove(0, result.Length - numberOfCharactersInTime);
+			result = result.Remove(0, result.Length - NumberOfCharactersInTime);
 			return result;
 		}
 
 		public static string GetTimeStringFromHoursMinutesSeconds(int hours, int minutes, int seconds)
 		{
 			var result = new TimeSpan(hours, minutes, seconds).ToString();
-			result = result.Remove(0, result.Length - numberOfCharactersInTime);
+			result = result.Remove(0, result.Length - NumberOfCharactersInTime);
 			return result;
 		}
 
 		static void DrawScoreboard(SpriteBatch mySpriteBatch)
 		{
-			var _ = new Color(Color.Black, 175); // Semi-transparent black
 			var scoreCharSize = (int)Textures.ScoreboardSpriteFont.MeasureString("0").X;
 			var scoreTextWidth = (int)Textures.ScoreboardSpriteFont.MeasureString(Texts.Scoreboard_Score + "   ").X;
 			var timeTextWidth = (int)Textures.ScoreboardSpriteFont.MeasureString(Texts.Scoreboard_Time + "   ").X;
@@ -907,8 +906,7 @@ namespace JaltaVia
 				{
 					if (SelectedCards.Count > 0)
 					{
-						var movementSuccessful = CheckMovement(false);
-						if (movementSuccessful == true)
+						if (CheckMovement(false))
 						{
 							CheckMovement(true);
 						}

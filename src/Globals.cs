@@ -94,15 +94,13 @@ namespace JaltaVia
 
                     XmlSerializer serializer = new XmlSerializer(ObjectToSerialize.GetType());
                     serializer.Serialize(stream, ObjectToSerialize);
-
-                    stream.Close();
                 }
             }
         }
 
         private static object SerializeToFileLock = new object();
 
-        public static void DeserializeFromFile<t>(string FileName, out t ObjectToDeserialize)
+        public static void DeserializeFromFile<T>(string FileName, out T ObjectToDeserialize)
         {
             GameInstance.ResetElapsedTime();
 
@@ -115,10 +113,8 @@ namespace JaltaVia
                 FileName = Path.Combine(storageContainer.Path, FileName);
                 using FileStream stream = File.OpenRead(FileName);
 
-                XmlSerializer serializer = new XmlSerializer(typeof(t));
-                ObjectToDeserialize = (t)serializer.Deserialize(stream);
-
-                stream.Close();
+                XmlSerializer serializer = new XmlSerializer(typeof(T));
+                ObjectToDeserialize = (T)serializer.Deserialize(stream);
             }
         }
 

@@ -41,8 +41,6 @@ namespace JaltaVia
 
             // Select game texts in the right language
 
-            string currentLanguage = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
-
             Texts.LoadEnglish(); // Currently English is the fallback language so it has to load always
 
             FramesPerSecond = 60; // MonoGame's DisplayMode has no RefreshRate
