@@ -67,37 +67,37 @@ namespace JaltaVia
             SelectedBackground = contentManager.Load<Texture2D>("SelectedBackground");
             SelectedCardBack = contentManager.Load<Texture2D>("SelectedCardBack");
             Gameplay.OriginalCards = new List<CGameCard>[4];
-            for (int CSIndex = 0; CSIndex < 4; CSIndex++)
+            for (int SuitIndex = 0; SuitIndex < 4; SuitIndex++)
             {
-                Gameplay.OriginalCards[CSIndex] = new List<CGameCard>();
-                for (int CNumber = 1; CNumber <= 13; CNumber++)
+                Gameplay.OriginalCards[SuitIndex] = new List<CGameCard>();
+                for (int CardNumber = 1; CardNumber <= 13; CardNumber++)
                 {
-                    Texture2D CTexture = contentManager.Load<Texture2D>(((ECardSuit)CSIndex).ToString() + CNumber.ToString());
-                    CGameCard Card = new CGameCard(CNumber, (ECardSuit)CSIndex, CTexture);
-                    Gameplay.OriginalCards[CSIndex].Add(Card);
+                    Texture2D CardTexture = contentManager.Load<Texture2D>(((ECardSuit)SuitIndex).ToString() + CardNumber.ToString());
+                    CGameCard Card = new CGameCard(CardNumber, (ECardSuit)SuitIndex, CardTexture);
+                    Gameplay.OriginalCards[SuitIndex].Add(Card);
                 }
             }
             Backgrounds = new SBackground[5, 4];
-            int CBackgroundNumber = 1;
-            for (int CRowIndex = 0; CRowIndex <= Backgrounds.GetUpperBound(1); CRowIndex++)
+            int FileNumber = 1;
+            for (int RowIndex = 0; RowIndex <= Backgrounds.GetUpperBound(1); RowIndex++)
             {
-                for (int CColumnIndex = 0; CColumnIndex <= Backgrounds.GetUpperBound(0); CColumnIndex++)
+                for (int ColumnIndex = 0; ColumnIndex <= Backgrounds.GetUpperBound(0); ColumnIndex++)
                 {
-                    Backgrounds[CColumnIndex, CRowIndex].FileName = "Background" + CBackgroundNumber;
-                    Backgrounds[CColumnIndex, CRowIndex].Texture = contentManager.Load<Texture2D>(Backgrounds[CColumnIndex, CRowIndex].FileName);
-                    Backgrounds[CColumnIndex, CRowIndex].ThumbnailTexture = null;
-                    CBackgroundNumber++;
+                    Backgrounds[ColumnIndex, RowIndex].FileName = "Background" + FileNumber;
+                    Backgrounds[ColumnIndex, RowIndex].Texture = contentManager.Load<Texture2D>(Backgrounds[ColumnIndex, RowIndex].FileName);
+                    Backgrounds[ColumnIndex, RowIndex].ThumbnailTexture = null;
+                    FileNumber++;
                 }
             }
             CardBacks = new SCardBack[7, 3];
-            CBackgroundNumber = 1;
-            for (int CRowIndex = 0; CRowIndex <= CardBacks.GetUpperBound(1); CRowIndex++)
+            FileNumber = 1;
+            for (int RowIndex = 0; RowIndex <= CardBacks.GetUpperBound(1); RowIndex++)
             {
-                for (int CColumnIndex = 0; CColumnIndex <= CardBacks.GetUpperBound(0); CColumnIndex++)
+                for (int ColumnIndex = 0; ColumnIndex <= CardBacks.GetUpperBound(0); ColumnIndex++)
                 {
-                    CardBacks[CColumnIndex, CRowIndex].FileName = "Back" + CBackgroundNumber;
-                    CardBacks[CColumnIndex, CRowIndex].Texture = contentManager.Load<Texture2D>(CardBacks[CColumnIndex, CRowIndex].FileName);
-                    CBackgroundNumber++;
+                    CardBacks[ColumnIndex, RowIndex].FileName = "Back" + FileNumber;
+                    CardBacks[ColumnIndex, RowIndex].Texture = contentManager.Load<Texture2D>(CardBacks[ColumnIndex, RowIndex].FileName);
+                    FileNumber++;
                 }
             }
         }
