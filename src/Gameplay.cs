@@ -140,7 +140,7 @@ namespace JaltaVia
 					}
 					break;
 				case EDifficulty.FourSuits:
-					for (int i = 0; i < 4; i++)
+					for (int i = 0; i < Constants.NumberOfSuits; i++)
 					{
 						for (int j = 1; j <= 2; j++)
 						{

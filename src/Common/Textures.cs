@@ -67,10 +67,10 @@ namespace JaltaVia
             SelectedBackground = contentManager.Load<Texture2D>("SelectedBackground");
             SelectedCardBack = contentManager.Load<Texture2D>("SelectedCardBack");
             Gameplay.OriginalCards = new List<CGameCard>[4];
-            for (int SuitIndex = 0; SuitIndex < 4; SuitIndex++)
+            for (int SuitIndex = 0; SuitIndex < Constants.NumberOfSuits; SuitIndex++)
             {
                 Gameplay.OriginalCards[SuitIndex] = new List<CGameCard>();
-                for (int CardNumber = 1; CardNumber <= 13; CardNumber++)
+                for (int CardNumber = Constants.FirstCardRank; CardNumber <= Constants.LastCardRank; CardNumber++)
                 {
                     Texture2D CardTexture = contentManager.Load<Texture2D>(((ECardSuit)SuitIndex).ToString() + CardNumber.ToString());
                     CGameCard Card = new CGameCard(CardNumber, (ECardSuit)SuitIndex, CardTexture);
