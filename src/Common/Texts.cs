@@ -98,7 +98,7 @@ namespace JaltaVia
         public static string CantBuyMessageBox_Text;
         public static void LoadEnglish()
         {
-            Version = string.Format("Version {0}.{1}", 1, 0);
+            Version = string.Format("Version {0}.{1}", Constants.GameVersionMajor, Constants.GameVersionMinor);
             MainMenu_ContinueGame = "Continue Game";
             MainMenu_NewGame = "New Game";
             MainMenu_UnlockFullGame = "Unlock Full Game";
